@@ -1,0 +1,66 @@
+namespace ContextMenuHandler
+{
+    using Microsoft.Win32;
+    using SharpShell.Diagnostics;
+    using System;
+
+    /// <summary>
+    /// Registry functions to store and read preferences for user
+    /// </summary>
+    public class RegistryHelper
+    {
+        /// <summary>
+        /// Chosen once per process: the view follows the operating system, not the bitness of the
+        /// host process, so a 32-bit host on 64-bit Windows still reads the 64-bit view.
+        /// </summary>
+        private static readonly bool is64Bit = Environment.Is64BitOperatingSystem;
+
+        /// <summary>
+        /// Read value from registry
+        /// </summary>
+        /// <param name="key">path of Registry Key</param>
+        /// <param name="valueName">name of Registry Value</param>
+        /// <param name="defaultValue">value to be returned if the Registry Value does not exist</param>
+        public static string ReadRegistryCurrentUser(string key, string valueName, string defaultValue = "")
+        {
+            try
+            {
+                var hive = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, is64Bit ? RegistryView.Registry64 : RegistryView.Registry32);
+                // Returns null when the key does not exist; the following call then throws and the
+                // catch returns "", not defaultValue.
+                var keyProgram = hive.OpenSubKey(key);
+                // defaultValue applies only when the key exists but the value does not; a
+                // non-string value makes the cast throw.
+                string value = (string)keyProgram.GetValue(valueName, defaultValue);
+                return value;
+            }
+            catch (Exception ex)
+            {
+                Logging.Error(ex.ToString(), ex);
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Save setting to registry
+        /// </summary>
+        /// <param name="keyName">Registry Key to read/write for settings</param>
+        /// <param name="valueName">Name of Registry Value to read / write for settings</param>
+        /// <param name="value">Registry Value to read / write for settings</param>
+        public static void SetRegistryCurrentUser(string keyName, string valueName, string value)
+        {
+            try
+            {
+                var hive = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, is64Bit ? RegistryView.Registry64 : RegistryView.Registry32);
+                // Opened writable; a missing key yields null and the write fails, since nothing
+                // creates the key.
+                var keyProgram = hive.OpenSubKey(keyName, true);
+                keyProgram.SetValue(valueName, value);
+            }
+            catch (Exception ex)
+            {
+                Logging.Error(ex.ToString(), ex);
+            }
+        }
+    }
+}
