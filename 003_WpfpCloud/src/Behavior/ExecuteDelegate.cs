@@ -1,0 +1,4 @@
+namespace WpfpCloud.Behavior
+{
+    public delegate void ExecuteDelegate(object parameter);
+}

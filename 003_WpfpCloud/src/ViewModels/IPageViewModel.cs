@@ -1,0 +1,7 @@
+namespace WpfpCloud.ViewModels
+{
+    public interface IPageViewModel
+    {
+        string Name { get; }
+    }
+}
