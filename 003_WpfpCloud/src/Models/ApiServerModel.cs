@@ -1,0 +1,8 @@
+namespace WpfpCloud.Models
+{
+    public class ApiServerModel
+    {
+        public string Binpai { get; set; }
+        public uint LocationId { get; set; }
+    }
+}
