@@ -178,9 +178,9 @@ namespace ContextMenuHandler
 
                     var remoteFolders = RegistryHelper.ReadRegistryCurrentUser("Software\\briviTec\\AppPFolders", "RemoteFolders");
 
-                    // Because stringDate ends in '|' and split entries never do, this equality
-                    // check holds only if the stored list format matches that suffix.
-                    if (remoteFolders.Split(delimeter, StringSplitOptions.RemoveEmptyEntries).Any(p => p == stringDate))
+                    // Because stringDate ends in '|' and split entries never do, each entry is
+                    // compared with that suffix added.
+                    if (remoteFolders.Split(delimeter, StringSplitOptions.RemoveEmptyEntries).Any(p => p + "|" == stringDate))
                     {
                         AddRemoveSync(menu, syncDrive);
                     }
@@ -244,7 +244,7 @@ namespace ContextMenuHandler
                         // appended builders below read as '|' separated lists.
                         var remotePath = itemSync.Substring(2).Replace("\\", "/").Replace("//", "/");
 
-                        if (remoteFolders.Any(p => p == remotePath))
+                        if (remoteFolders.Any(p => p + "|" == remotePath))
                         {
                             remSyncCount++;
                         }
@@ -551,7 +551,7 @@ namespace ContextMenuHandler
                 if (item.Length >= 3)
                 {
                     var stringDate = item.Substring(2).Replace("\\", "/").Replace("//", "/"); ;
-                    sb.Append(stringDate + "|");
+                    sb.Append(stringDate);
                 }
             }
             return sb.ToString();
