@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Data;
-using Microsoft.Windows.Controls;
+using System.Windows.Controls;
 
 namespace WpfpCloud.Helpers
 {

@@ -13,6 +13,7 @@ using WpfpCloud.Behavior;
 using WpfpCloud.Helpers;
 using WpfpCloud.Models;
 using WpfpCloud.Views;
+using WpfpCloud.Views.Shares;
 
 namespace WpfpCloud.ViewModels
 {

@@ -15,7 +15,7 @@ using WpfpCloud.Behavior;
 using WpfpCloud.Helpers;
 using WpfpCloud.Models;
 using WpfpCloud.Views;
-using static WpfpCloud.Helpers.Enums;
+using WpfpCloud.Helpers.Enums;
 
 namespace WpfpCloud.ViewModels
 {
