@@ -29,6 +29,7 @@ namespace ContextMenuHandler.Tests
         [InlineData("Unlocked", "Lock Crypto", "LockCrypto")]
         [InlineData("UnlockedV2", "Lock Crypto;Share", "ShareCryptoFolder|/Secret|")]
         [InlineData("null", "", null)]
+        [InlineData("", "Offline Access", null)]
         public void CryptoFolderGetsTheMenuOfItsState(string state, string tree, string sent)
         {
             Client();
