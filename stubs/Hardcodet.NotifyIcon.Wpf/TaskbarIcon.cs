@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Interop;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using Forms = System.Windows.Forms;
 
 namespace Hardcodet.Wpf.TaskbarNotification
@@ -107,7 +108,8 @@ namespace Hardcodet.Wpf.TaskbarNotification
                 taskbarIcon.Icon = null;
                 return;
             }
-            using (System.IO.Stream stream = Application.GetResourceStream(new Uri(e.NewValue.ToString())).Stream)
+            Uri uri = (e.NewValue as BitmapImage)?.UriSource ?? new Uri(e.NewValue.ToString());
+            using (System.IO.Stream stream = Application.GetResourceStream(uri).Stream)
             {
                 taskbarIcon.Icon = new Icon(stream);
             }
