@@ -529,5 +529,240 @@ namespace WpfpCloud
         {
             return Task.Run(() => psynclib_wait_auth_token(requestId));
         }
+
+        // --- 6 ---
+        private static DateTime FromUnixTime(ulong seconds)
+        {
+            return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(seconds).ToLocalTime();
+        }
+
+        /// <summary>
+        /// The links of the account: the return value is the link id, linkInfo a JSON object with
+        /// itemid, isupload, haspassword, traffic, downloads, created and expire (Unix seconds),
+        /// uploadforeveryone and uploadforusers.
+        /// </summary>
+        public Task<List<LinkModel>> GetLinks()
+        {
+            return Task.Run(() =>
+            {
+                List<LinkModel> links = new List<LinkModel>();
+                StringBuilder err = new StringBuilder(BufferLength);
+                uint count = psynclib_get_list_links_cnt(err, err.Capacity);
+                if (err.Length > 0 || count == uint.MaxValue)
+                {
+                    return links;
+                }
+                for (uint i = 0; i < count; i++)
+                {
+                    StringBuilder info = new StringBuilder(BufferLength * 4);
+                    StringBuilder code = new StringBuilder(BufferLength * 4);
+                    byte[] comment = new byte[BufferLength * 4];
+                    byte[] name = new byte[BufferLength * 4];
+                    ulong linkId = psynclib_get_link(i, info, code, comment, out int commentLen, name, out int nameLen, info.Capacity, out byte icon);
+                    var root = System.Xml.Linq.XElement.Load(System.Runtime.Serialization.Json.JsonReaderWriterFactory.CreateJsonReader(Encoding.UTF8.GetBytes(info.Length > 0 ? info.ToString() : "{}"), System.Xml.XmlDictionaryReaderQuotas.Max));
+                    Func<string, string> field = key => root.Element(key)?.Value ?? "";
+                    ulong.TryParse(field("itemid"), out ulong itemId);
+                    ulong.TryParse(field("traffic"), out ulong traffic);
+                    ulong.TryParse(field("downloads"), out ulong downloads);
+                    ulong.TryParse(field("created"), out ulong created);
+                    bool hasExpire = ulong.TryParse(field("expire"), out ulong expire) && expire > 0;
+                    links.Add(new LinkModel
+                    {
+                        LinkId = linkId,
+                        Itemid = itemId,
+                        Code = code.ToString(),
+                        Name = FromUtf8(name, nameLen),
+                        Comment = FromUtf8(comment, commentLen),
+                        Isfolder = icon == (byte)Helpers.Enums.IconType.Folder || icon == (byte)Helpers.Enums.IconType.VIRTUAL_FOLDER
+                            || icon == (byte)Helpers.Enums.IconType.CRYPTO_V1 || icon == (byte)Helpers.Enums.IconType.CRYPTO_V2,
+                        Isupload = field("isupload") == "true",
+                        HasPassword = field("haspassword") == "true",
+                        Trafic = traffic,
+                        Downloads = downloads,
+                        Created = FromUnixTime(created),
+                        Expire = hasExpire ? FromUnixTime(expire) : (DateTime?)null,
+                        Isuploadforeveryone = field("uploadforeveryone") == "true",
+                        Isuploadforusers = field("uploadforusers") == "true"
+                    });
+                }
+                return links;
+            });
+        }
+
+        /// <summary>
+        /// The contacts; the return value of psynclib_get_contact is the contact's (team) id.
+        /// </summary>
+        public Task<List<ContactsModel>> GetContacts()
+        {
+            return Task.Run(() =>
+            {
+                List<ContactsModel> contacts = new List<ContactsModel>();
+                uint count = psynclib_list_contacts();
+                for (uint i = 0; i < count; i++)
+                {
+                    StringBuilder mail = new StringBuilder(BufferLength);
+                    StringBuilder name = new StringBuilder(BufferLength);
+                    ulong id = psynclib_get_contact(i, mail, name, BufferLength, out int type);
+                    contacts.Add(new ContactsModel { Email = mail.ToString(), Name = name.ToString(), ContactType = (Helpers.Enums.ContactTypeEnum)type, Teamid = id });
+                }
+                return contacts;
+            });
+        }
+
+        /// <summary>
+        /// The names of the teams the user is in.
+        /// </summary>
+        public Task<List<string>> GetMyTeams()
+        {
+            return Task.Run(() =>
+            {
+                List<string> teams = new List<string>();
+                uint count = psynclib_list_myteams();
+                for (uint i = 0; i < count; i++)
+                {
+                    StringBuilder mail = new StringBuilder(BufferLength);
+                    StringBuilder name = new StringBuilder(BufferLength);
+                    psynclib_get_myteams(i, mail, name, BufferLength);
+                    teams.Add(name.ToString());
+                }
+                return teams;
+            });
+        }
+
+        /// <summary>
+        /// The shares (incoming 1) or the user's own shares (incoming 0), then the pending share
+        /// requests of the same direction (IsRequest, the request's e-mail as ToEmail). The flags
+        /// are the permissions as ModifyShare sends them.
+        /// </summary>
+        public Task<List<ShareDataModel>> GetShares(int incoming)
+        {
+            return Task.Run(() =>
+            {
+                List<ShareDataModel> shares = new List<ShareDataModel>();
+                ulong count = psynclib_list_shares_cnt(incoming);
+                for (ulong i = 0; i < count; i++)
+                {
+                    StringBuilder from = new StringBuilder(BufferLength);
+                    StringBuilder to = new StringBuilder(BufferLength);
+                    byte[] name = new byte[BufferLength];
+                    psynclib_get_share(incoming, i, out ulong shareId, out ulong folderId, out ulong created, out ulong userId, from, to, name, BufferLength, out uint flags, out uint isTeam, out int nameLen);
+                    ShareDataModel share = ToShare(shareId, folderId, userId, FromUtf8(name, nameLen), flags);
+                    share.FromEmail = from.ToString();
+                    share.ToEmail = to.ToString();
+                    share.IsTeam = isTeam != 0;
+                    shares.Add(share);
+                }
+                count = psynclib_list_sharerequests(incoming);
+                for (ulong i = 0; i < count; i++)
+                {
+                    StringBuilder mail = new StringBuilder(BufferLength);
+                    byte[] name = new byte[BufferLength];
+                    psynclib_get_sharerequests(incoming, i, out ulong requestId, out ulong folderId, out ulong created, out ulong userId, mail, name, BufferLength, out uint flags, out int nameLen);
+                    ShareDataModel request = ToShare(requestId, folderId, userId, FromUtf8(name, nameLen), flags);
+                    request.ToEmail = mail.ToString();
+                    request.IsRequest = true;
+                    shares.Add(request);
+                }
+                return shares;
+            });
+        }
+
+        private static ShareDataModel ToShare(ulong shareId, ulong folderId, ulong userId, string name, uint flags)
+        {
+            return new ShareDataModel
+            {
+                ShareId = shareId,
+                FolderId = folderId,
+                UserId = userId,
+                ShareName = name,
+                CanCreate = (flags & 1) != 0,
+                CanModify = (flags & 2) != 0,
+                CanDelete = (flags & 4) != 0,
+                CanEdit = (flags & 7) != 0,
+                CanManage = (flags & 8) != 0
+            };
+        }
+
+        public Task<List<BookmarksDataModel>> GetBookmarks()
+        {
+            return Task.Run(() =>
+            {
+                List<BookmarksDataModel> bookmarks = new List<BookmarksDataModel>();
+                uint count = psynclib_get_bookmarks();
+                for (uint i = 0; i < count; i++)
+                {
+                    StringBuilder code = new StringBuilder(BufferLength);
+                    StringBuilder link = new StringBuilder(BufferLength);
+                    byte[] name = new byte[BufferLength];
+                    byte[] description = new byte[BufferLength];
+                    psynclib_get_bookmark(i, code, link, name, description, BufferLength, out ulong cdate, out int nameLen, out int descriptionLen);
+                    bookmarks.Add(new BookmarksDataModel { Link = link.ToString(), Name = FromUtf8(name, nameLen), Description = FromUtf8(description, descriptionLen), Created = FromUnixTime(cdate) });
+                }
+                return bookmarks;
+            });
+        }
+
+        /// <summary>
+        /// The notifications; the return value of psynclib_get_notification_by_index is the
+        /// notification's id.
+        /// </summary>
+        public Task<List<NotificationsViewModel.Notification>> GetNotifications()
+        {
+            return Task.Run(() =>
+            {
+                List<NotificationsViewModel.Notification> notifications = new List<NotificationsViewModel.Notification>();
+                uint count = psynclib_get_notificationcnt(out int newCount);
+                for (uint i = 0; i < count; i++)
+                {
+                    byte[] text = new byte[BufferLength * 4];
+                    StringBuilder thumb = new StringBuilder(BufferLength);
+                    StringBuilder actionData = new StringBuilder(BufferLength);
+                    uint id = psynclib_get_notification_by_index(i, text, out int textLen, thumb, thumb.Capacity, actionData, actionData.Capacity, out ulong mtime, out byte actionId, out byte isNew, out byte iconId);
+                    notifications.Add(new NotificationsViewModel.Notification { Id = id, Text = FromUtf8(text, textLen), Time = FromUnixTime(mtime), NotSeen = isNew != 0 });
+                }
+                return notifications;
+            });
+        }
+
+        public Task<int> MarkNotificationRead(uint notificationId)
+        {
+            return Task.Run(() => psynclib_mark_notificaitons_read(notificationId));
+        }
+
+        public List<BackUpModel> GetBackUps()
+        {
+            List<BackUpModel> backUps = new List<BackUpModel>();
+            ulong count = psynclib_get_backups_count();
+            for (ulong i = 0; i < count; i++)
+            {
+                byte[] local = new byte[BufferLength];
+                byte[] remote = new byte[BufferLength];
+                byte[] localName = new byte[BufferLength];
+                byte[] remoteName = new byte[BufferLength];
+                psynclib_get_backup_folder(i, local, remote, localName, remoteName, BufferLength, out int type, out uint id, out ulong folderId, out int localLen, out int remoteLen, out int localNameLen, out int remoteNameLen);
+                backUps.Add(new BackUpModel { FolderId = folderId, LocalFolderPath = FromUtf8(local, localLen) });
+            }
+            return backUps;
+        }
+
+        public Task<int> FbLoginRegister(string email, string token, StringBuilder err, int errLen, string binapi, int locationId)
+        {
+            return Task.Run(() => psynclib_fb_login_register(email, token, 1, err, errLen, binapi, locationId));
+        }
+
+        public Task<int> GlLoginRegister(string email, string token, StringBuilder err, int errLen, string binapi, int locationId)
+        {
+            return Task.Run(() => psynclib_gl_login_register(email, token, 1, err, errLen, binapi, locationId));
+        }
+
+        public Task<int> StopShare(ulong shareId, StringBuilder err, int errLen)
+        {
+            return Task.Run(() => psynclib_account_stopshare(shareId, err, errLen));
+        }
+
+        public Task<int> CryptoStart(string password)
+        {
+            return Task.Run(() => psynclib_crypto_start(ToUtf8(password)));
+        }
     }
 }

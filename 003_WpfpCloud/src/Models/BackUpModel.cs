@@ -1,0 +1,11 @@
+namespace WpfpCloud.Models
+{
+    /// <summary>
+    /// One backup: its local folder and the remote folder id it is backed up to.
+    /// </summary>
+    public class BackUpModel
+    {
+        public ulong FolderId { get; set; }
+        public string LocalFolderPath { get; set; }
+    }
+}
