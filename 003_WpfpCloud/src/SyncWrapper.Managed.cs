@@ -764,5 +764,75 @@ namespace WpfpCloud
         {
             return Task.Run(() => psynclib_crypto_start(ToUtf8(password)));
         }
+
+        // --- 5 ---
+        public bool GetBoolValue(string name)
+        {
+            return psynclib_get_bool_value(name) != 0;
+        }
+
+        public Task<string> GetUserName()
+        {
+            return Task.Run(() =>
+            {
+                StringBuilder email = new StringBuilder(BufferLength);
+                psynclib_get_username(email, (uint)email.Capacity);
+                return email.ToString();
+            });
+        }
+
+        /// <summary>
+        /// The logged-in account: e-mail, auth token, and the fields of the userinfo object.
+        /// </summary>
+        public Task<UserArgs> GetUserInfo()
+        {
+            return Task.Run(() =>
+            {
+                StringBuilder email = new StringBuilder(BufferLength);
+                StringBuilder currency = new StringBuilder(BufferLength);
+                StringBuilder language = new StringBuilder(BufferLength);
+                StringBuilder userinfo = new StringBuilder(65536);
+                StringBuilder auth = new StringBuilder(BufferLength);
+                UserArgs user = new UserArgs();
+                if (psynclib_get_userinfo(email, currency, language, userinfo) == 0 && userinfo.Length > 0)
+                {
+                    var root = System.Xml.Linq.XElement.Load(System.Runtime.Serialization.Json.JsonReaderWriterFactory.CreateJsonReader(Encoding.UTF8.GetBytes(userinfo.ToString()), System.Xml.XmlDictionaryReaderQuotas.Max));
+                    Func<string, string> field = key => root.Element(key)?.Value ?? "";
+                    user.IsBusiness = field("business") == "true";
+                    user.IsOwner = field("owner") == "true";
+                    user.IsVerified = field("emailverified") == "true";
+                    ulong.TryParse(field("quota"), out ulong quota);
+                    ulong.TryParse(field("usedquota"), out ulong usedQuota);
+                    int.TryParse(field("plan"), out int plan);
+                    user.Quota = quota;
+                    user.UsedQuota = usedQuota;
+                    user.Plan = (Helpers.Enums.StoragePlanEnum)plan;
+                }
+                if (email.Length == 0)
+                {
+                    psynclib_get_username(email, (uint)email.Capacity);
+                }
+                psynclib_get_auth_string(auth, auth.Capacity);
+                user.Email = email.ToString();
+                user.Auth = auth.ToString();
+                user.IsLoggedIn = user.Email.Length > 0;
+                return user;
+            });
+        }
+
+        public Task<int> VerifyEmail(StringBuilder err, int errLen)
+        {
+            return Task.Run(() => psynclib_verify_email(err, errLen));
+        }
+
+        public Task<int> CreateBackendEvent(string category, string action, string label, StringBuilder err)
+        {
+            return Task.Run(() => psynclib_create_backend_event(category, action, label, err));
+        }
+
+        public Task<ulong> ScreenshotPublicLink(string path, StringBuilder link, StringBuilder err, int len)
+        {
+            return Task.Run(() => psynclib_screenshot_public_link(0, 0, path, link, err, len));
+        }
     }
 }
