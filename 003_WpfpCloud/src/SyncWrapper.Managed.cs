@@ -794,7 +794,7 @@ namespace WpfpCloud
                 StringBuilder userinfo = new StringBuilder(65536);
                 StringBuilder auth = new StringBuilder(BufferLength);
                 UserArgs user = new UserArgs();
-                if (psynclib_get_userinfo(email, currency, language, userinfo) == 0 && userinfo.Length > 0)
+                if (psynclib_get_userinfo(email, currency, language, userinfo) == 0 && userinfo.ToString().StartsWith("{"))
                 {
                     var root = System.Xml.Linq.XElement.Load(System.Runtime.Serialization.Json.JsonReaderWriterFactory.CreateJsonReader(Encoding.UTF8.GetBytes(userinfo.ToString()), System.Xml.XmlDictionaryReaderQuotas.Max));
                     Func<string, string> field = key => root.Element(key)?.Value ?? "";
