@@ -5,6 +5,7 @@ namespace WpfpCloud.Models
     /// </summary>
     public class BackUpModel
     {
+        public uint Id { get; set; }
         public ulong FolderId { get; set; }
         public string LocalFolderPath { get; set; }
     }
