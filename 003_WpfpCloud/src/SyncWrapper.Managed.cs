@@ -740,7 +740,7 @@ namespace WpfpCloud
                 byte[] localName = new byte[BufferLength];
                 byte[] remoteName = new byte[BufferLength];
                 psynclib_get_backup_folder(i, local, remote, localName, remoteName, BufferLength, out int type, out uint id, out ulong folderId, out int localLen, out int remoteLen, out int localNameLen, out int remoteNameLen);
-                backUps.Add(new BackUpModel { Id = id, FolderId = folderId, LocalFolderPath = FromUtf8(local, localLen) });
+                backUps.Add(new BackUpModel { FolderId = folderId, LocalFolderPath = FromUtf8(local, localLen) });
             }
             return backUps;
         }
@@ -763,6 +763,46 @@ namespace WpfpCloud
         public Task<int> CryptoStart(string password)
         {
             return Task.Run(() => psynclib_crypto_start(ToUtf8(password)));
+        }
+
+        // --- join: crypto ---
+        public Task<int> CryptoSetup(string password, string hint)
+        {
+            return Task.Run(() => psynclib_crypto_setup(ToUtf8(password), ToUtf8(hint)));
+        }
+
+        public Task<int> CryptoStop()
+        {
+            return Task.Run(() => psynclib_crypto_stop());
+        }
+
+        public bool IsCryptoSetup()
+        {
+            return psynclib_crypto_issetup() > 0;
+        }
+
+        public bool HasCryptoFolders()
+        {
+            return psynclib_has_crypto_folders() > 0;
+        }
+
+        public bool HasCryptoSubscription()
+        {
+            return psynclib_crypto_hassubscription() > 0 && psynclib_crypto_isexpired() == 0;
+        }
+
+        /// <summary>
+        /// Item1 is the result (0 ok), Item2 the hint.
+        /// </summary>
+        public Task<Tuple<int, string>> GetCryptoHint()
+        {
+            return Task.Run(() =>
+            {
+                byte[] hint = new byte[BufferLength];
+                int length;
+                int result = psynclib_crypto_get_hint(hint, hint.Length, out length);
+                return Tuple.Create(result, FromUtf8(hint, result == 0 ? length : 0));
+            });
         }
 
         // --- 5 ---
@@ -833,39 +873,6 @@ namespace WpfpCloud
         public Task<ulong> ScreenshotPublicLink(string path, StringBuilder link, StringBuilder err, int len)
         {
             return Task.Run(() => psynclib_screenshot_public_link(0, 0, path, link, err, len));
-        }
-
-        // --- join: sync, upload, settings, errors ---
-        public Task<int> SetIntSettings(string name, long value)
-        {
-            return Task.Run(() => psynclib_set_int_setting(name, value));
-        }
-
-        public Task<List<LibErrorModel>> GetLibErrors()
-        {
-            return Task.Run(() =>
-            {
-                List<LibErrorModel> errors = new List<LibErrorModel>();
-                ulong count = psynclib_get_LibsErrorCnt();
-                for (ulong i = 0; i < count; i++)
-                {
-                    byte[] path = new byte[BufferLength];
-                    byte[] fileName = new byte[BufferLength];
-                    psynclib_get_LibError(i, path, fileName, out int pathLen, out int fileNameLen, out int error, out int type);
-                    errors.Add(new LibErrorModel { Type = type, Path = FromUtf8(path, pathLen), FileName = FromUtf8(fileName, fileNameLen) });
-                }
-                return errors;
-            });
-        }
-
-        public Task<int> CreateBackUp(string localPath, StringBuilder err)
-        {
-            return Task.Run(() => psynclib_create_backup(ToUtf8(localPath), err));
-        }
-
-        public Task<int> DeleteBackUp(uint backUpId, StringBuilder err)
-        {
-            return Task.Run(() => psynclib_delete_backup(backUpId, err));
         }
     }
 }
