@@ -740,7 +740,7 @@ namespace WpfpCloud
                 byte[] localName = new byte[BufferLength];
                 byte[] remoteName = new byte[BufferLength];
                 psynclib_get_backup_folder(i, local, remote, localName, remoteName, BufferLength, out int type, out uint id, out ulong folderId, out int localLen, out int remoteLen, out int localNameLen, out int remoteNameLen);
-                backUps.Add(new BackUpModel { FolderId = folderId, LocalFolderPath = FromUtf8(local, localLen) });
+                backUps.Add(new BackUpModel { Id = id, FolderId = folderId, LocalFolderPath = FromUtf8(local, localLen) });
             }
             return backUps;
         }
@@ -873,6 +873,39 @@ namespace WpfpCloud
         public Task<ulong> ScreenshotPublicLink(string path, StringBuilder link, StringBuilder err, int len)
         {
             return Task.Run(() => psynclib_screenshot_public_link(0, 0, path, link, err, len));
+        }
+
+        // --- join: sync, upload, settings, errors ---
+        public Task<int> SetIntSettings(string name, long value)
+        {
+            return Task.Run(() => psynclib_set_int_setting(name, value));
+        }
+
+        public Task<List<LibErrorModel>> GetLibErrors()
+        {
+            return Task.Run(() =>
+            {
+                List<LibErrorModel> errors = new List<LibErrorModel>();
+                ulong count = psynclib_get_LibsErrorCnt();
+                for (ulong i = 0; i < count; i++)
+                {
+                    byte[] path = new byte[BufferLength];
+                    byte[] fileName = new byte[BufferLength];
+                    psynclib_get_LibError(i, path, fileName, out int pathLen, out int fileNameLen, out int error, out int type);
+                    errors.Add(new LibErrorModel { Type = type, Path = FromUtf8(path, pathLen), FileName = FromUtf8(fileName, fileNameLen) });
+                }
+                return errors;
+            });
+        }
+
+        public Task<int> CreateBackUp(string localPath, StringBuilder err)
+        {
+            return Task.Run(() => psynclib_create_backup(ToUtf8(localPath), err));
+        }
+
+        public Task<int> DeleteBackUp(uint backUpId, StringBuilder err)
+        {
+            return Task.Run(() => psynclib_delete_backup(backUpId, err));
         }
     }
 }
