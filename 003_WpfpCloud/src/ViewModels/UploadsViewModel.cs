@@ -1,5 +1,10 @@
 using System;
+using System.Windows;
+using System.Windows.Input;
+using WpfpCloud.Behavior;
+using WpfpCloud.Helpers;
 using WpfpCloud.Helpers.Enums;
+using WpfpCloud.Views;
 
 namespace WpfpCloud.ViewModels
 {
@@ -11,6 +16,7 @@ namespace WpfpCloud.ViewModels
     {
         private UploadStatusEnum uploadStatus;
         private string pickerLocalFolder = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+        private ICommand showErrorsCommand;
 
         public UploadStatusEnum UploadStatus
         {
@@ -36,6 +42,18 @@ namespace WpfpCloud.ViewModels
                     OnPropertyChanged("PickerLocalFolder");
                 }
             }
+        }
+
+        /// <summary>
+        /// Opens ErrorListWindow on the sync library's error list, which ClearErrorList empties.
+        /// </summary>
+        public ICommand ShowErrorsCommand => showErrorsCommand ??= new RelayCommand(HandleShowErrorsCommand);
+
+        private async void HandleShowErrorsCommand(object parameter)
+        {
+            Window wnd = new ErrorListWindow();
+            wnd.DataContext = await SyncWrapper.Instance.GetLibErrors();
+            WindowHelper.Instance.ShowWindowHelper(wnd, Application.Current.MainWindow);
         }
     }
 }
