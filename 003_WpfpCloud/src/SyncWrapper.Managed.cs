@@ -73,6 +73,7 @@ namespace WpfpCloud
             }
             model.Downloadstr = download.ToString();
             model.Uploadstr = upload.ToString();
+            NotifyIconViewModel.AppVM.LoginVM.HandleStatus(status.ToString());
         }
 
         private static byte[] ToUtf8(string text)
@@ -706,11 +707,11 @@ namespace WpfpCloud
         /// The notifications; the return value of psynclib_get_notification_by_index is the
         /// notification's id.
         /// </summary>
-        public Task<List<NotificationsViewModel.Notification>> GetNotifications()
+        public Task<List<NotificationDataModel>> GetNotifications()
         {
             return Task.Run(() =>
             {
-                List<NotificationsViewModel.Notification> notifications = new List<NotificationsViewModel.Notification>();
+                List<NotificationDataModel> notifications = new List<NotificationDataModel>();
                 uint count = psynclib_get_notificationcnt(out int newCount);
                 for (uint i = 0; i < count; i++)
                 {
@@ -718,7 +719,7 @@ namespace WpfpCloud
                     StringBuilder thumb = new StringBuilder(BufferLength);
                     StringBuilder actionData = new StringBuilder(BufferLength);
                     uint id = psynclib_get_notification_by_index(i, text, out int textLen, thumb, thumb.Capacity, actionData, actionData.Capacity, out ulong mtime, out byte actionId, out byte isNew, out byte iconId);
-                    notifications.Add(new NotificationsViewModel.Notification { Id = id, Text = FromUtf8(text, textLen), Time = FromUnixTime(mtime), NotSeen = isNew != 0 });
+                    notifications.Add(new NotificationDataModel { Id = id, Text = FromUtf8(text, textLen), Time = FromUnixTime(mtime), NotSeen = isNew != 0 });
                 }
                 return notifications;
             });
@@ -727,6 +728,22 @@ namespace WpfpCloud
         public Task<int> MarkNotificationRead(uint notificationId)
         {
             return Task.Run(() => psynclib_mark_notificaitons_read(notificationId));
+        }
+
+        // --- join: login, account, TFA ---
+        public Task SetUserPass(string email, string password, bool save)
+        {
+            return Task.Run(() => psynclib_set_user_pass(email, password, save ? 1 : 0));
+        }
+
+        public Task<int> ChangePassword(string oldPassword, string newPassword, StringBuilder err, int errLen)
+        {
+            return Task.Run(() => psynclib_change_password(oldPassword, newPassword, err, errLen));
+        }
+
+        public Task<int> TFAType()
+        {
+            return Task.Run(() => psynclib_tfa_type());
         }
 
         public List<BackUpModel> GetBackUps()

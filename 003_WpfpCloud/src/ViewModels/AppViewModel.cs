@@ -176,6 +176,7 @@ namespace WpfpCloud.ViewModels
         {
             UserCredentials = await SyncWrapper.Instance.GetUserInfo();
             email = UserCredentials.Email;
+            LoginVM.UserCredentials.Email = email;
             LoggedInUser = true;
             StringBuilder sb = new StringBuilder(1024);
             await SyncWrapper.Instance.GetStringValue("Reminder", sb, 1024);

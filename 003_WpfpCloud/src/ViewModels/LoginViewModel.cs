@@ -1,8 +1,13 @@
 using System;
 using System.Text;
 using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using WpfpCloud.Behavior;
 using WpfpCloud.Helpers;
 using WpfpCloud.Models;
+using WpfpCloud.Views;
 
 namespace WpfpCloud.ViewModels
 {
@@ -49,6 +54,188 @@ namespace WpfpCloud.ViewModels
                     isLoading = value;
                     OnPropertyChanged("IsLoading");
                 }
+            }
+        }
+
+        /// <summary>
+        /// Whether the library keeps the password (the login page's check box).
+        /// </summary>
+        public bool SavePassword { get; set; }
+
+        private bool loggingIn;
+        private string lastStatus;
+        private ICommand loginCommand;
+        private ICommand unlinkCommand;
+        private ICommand changePasswordCommand;
+        private ICommand saveNewPasswordCommand;
+
+        public ICommand LoginCommand
+        {
+            get
+            {
+                if (loginCommand == null)
+                {
+                    loginCommand = new RelayCommand(new ExecuteDelegate(HandleLoginCommand));
+                }
+                return loginCommand;
+            }
+        }
+
+        /// <summary>
+        /// Hands the e-mail and the password (parameter: the PasswordBox) to the library, which
+        /// logs in; the outcome arrives as the engine's status, see HandleStatus.
+        /// </summary>
+        public async void HandleLoginCommand(object parameter)
+        {
+            loggingIn = true;
+            lastStatus = null;
+            await SyncWrapper.Instance.SetUserPass(UserCredentials.Email, ((PasswordBox)parameter).Password, SavePassword);
+        }
+
+        /// <summary>
+        /// The engine's status after a login was started: a two-factor request on the login page
+        /// opens the TFA page, a sync status means the login succeeded, anything else is handed on
+        /// as the message (LoginRegisterViewModel shows the login errors it knows).
+        /// </summary>
+        public void HandleStatus(string status)
+        {
+            if (!loggingIn || status == lastStatus)
+            {
+                return;
+            }
+            lastStatus = status;
+            Application.Current.Dispatcher.Invoke(() => ShowStatus(status));
+        }
+
+        private async void ShowStatus(string status)
+        {
+            AppViewModel app = NotifyIconViewModel.AppVM;
+            PStatusEnum value;
+            if (status == "Two Factor Auth Err" && app.CurrentPageViewModel == this)
+            {
+                await ShowTFAPage(app);
+            }
+            else if (Enum.TryParse(status.Replace(" ", ""), true, out value) && value != PStatusEnum.Relocating && value != PStatusEnum.Relocated)
+            {
+                loggingIn = false;
+                app.LogRegVM.RaiseLoginSuccess();
+            }
+            else
+            {
+                loggingIn = false;
+                Message = status;
+            }
+        }
+
+        /// <summary>
+        /// Type 1: codes sent to the account's devices or by SMS; type 2: codes of an
+        /// authenticator app; any other type needs a newer app.
+        /// </summary>
+        private async Task ShowTFAPage(AppViewModel app)
+        {
+            int type = await SyncWrapper.Instance.TFAType();
+            if (type == 1)
+            {
+                app.HandleChangeViewModelCommand(app.TFAVM);
+                await app.TFAVM.SendNotifications();
+            }
+            else if (type == 2)
+            {
+                app.HandleChangeViewModelCommand(app.TFAVM);
+                app.TFAVM.GoToGoogleCodeView();
+            }
+            else
+            {
+                loggingIn = false;
+                await app.TFAVM.HandleOtherTFATypeError();
+            }
+        }
+
+        public ICommand UnlinkCommand
+        {
+            get
+            {
+                if (unlinkCommand == null)
+                {
+                    unlinkCommand = new RelayCommand(new ExecuteDelegate(HandleUnlinkCommand));
+                }
+                return unlinkCommand;
+            }
+        }
+
+        /// <summary>
+        /// Unlinks the stored account (as the login view does for one without an e-mail) and
+        /// shows the login page for another account.
+        /// </summary>
+        public void HandleUnlinkCommand(object parameter)
+        {
+            AppViewModel app = NotifyIconViewModel.AppVM;
+            RegistryHelper.SetRegistryCurrentUser(@"Software\briviTec", "SyncDrive", "");
+            SyncWrapper.Instance.Unlink();
+            AppViewModel.email = "";
+            UserCredentials.Email = "";
+            UserCredentials.IsLoggedIn = false;
+            app.RegisterVM.UserCredentials.Email = "";
+            app.RegisterVM.UserCredentials.IsLoggedIn = false;
+            app.LoggedInUser = false;
+            app.SyncVM.ClearSyncCollection();
+            SyncViewModel.SyncCollection.Clear();
+            app.HandleChangeViewModelCommand(app.LogRegVM);
+        }
+
+        public ICommand ChangePasswordCommand
+        {
+            get
+            {
+                if (changePasswordCommand == null)
+                {
+                    changePasswordCommand = new RelayCommand(new ExecuteDelegate(HandleChangePasswordCommand));
+                }
+                return changePasswordCommand;
+            }
+        }
+
+        public void HandleChangePasswordCommand(object parameter)
+        {
+            ChangePasswordWindow window = new ChangePasswordWindow();
+            window.DataContext = this;
+            WindowHelper.Instance.ShowDialog(window, Application.Current.MainWindow);
+        }
+
+        public ICommand SaveNewPasswordCommand
+        {
+            get
+            {
+                if (saveNewPasswordCommand == null)
+                {
+                    saveNewPasswordCommand = new RelayCommand(new ExecuteDelegate(HandleSaveNewPasswordCommand));
+                }
+                return saveNewPasswordCommand;
+            }
+        }
+
+        /// <summary>
+        /// Changes the account password from the window's oldPass to its newPass (parameter: the
+        /// window), and closes the window when the server accepted it.
+        /// </summary>
+        public async void HandleSaveNewPasswordCommand(object parameter)
+        {
+            Window window = (Window)parameter;
+            string oldPassword = ((PasswordBox)window.FindName("oldPass")).Password;
+            string newPassword = ((PasswordBox)window.FindName("newPass")).Password;
+            StringBuilder err = new StringBuilder(1024);
+            int res = await SyncWrapper.Instance.ChangePassword(oldPassword, newPassword, err, 1024);
+            if (res > 0)
+            {
+                NotifyIconViewModel.ShowError(err.ToString(), res, "");
+            }
+            else if (res < 0)
+            {
+                NotifyIconViewModel.ShowError("Network error!", 0, "");
+            }
+            else
+            {
+                window.Close();
             }
         }
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using WpfpCloud.Models;
@@ -11,22 +10,7 @@ namespace WpfpCloud.ViewModels
     /// </summary>
     public class NotificationsViewModel : ViewModelBase
     {
-        /// <summary>
-        /// A notification with the id the library marks read by, and its text.
-        /// </summary>
-        public class Notification : NotificationDataModel
-        {
-            public uint Id { get; set; }
-            public string Text { get; set; }
-            public DateTime Time { get; set; }
-
-            public override string ToString()
-            {
-                return Text;
-            }
-        }
-
-        public ObservableCollection<Notification> Notifications { get; } = new ObservableCollection<Notification>();
+        public ObservableCollection<NotificationDataModel> Notifications { get; } = new ObservableCollection<NotificationDataModel>();
 
         private bool fancyPopupOpened;
         public bool isFancyPopupOpened
