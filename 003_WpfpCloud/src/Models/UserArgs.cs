@@ -6,8 +6,14 @@ namespace WpfpCloud.Models
     public class UserArgs : ViewModelBase
     {
         private bool isLoggedIn;
+        private string email;
 
-        public string Email { get; set; }
+        public string Email
+        {
+            get { return email; }
+            set { email = value; OnPropertyChanged("Email"); }
+        }
+
         public string Auth { get; set; }
 
         public bool IsLoggedIn
