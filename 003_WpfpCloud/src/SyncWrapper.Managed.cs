@@ -20,8 +20,18 @@ namespace WpfpCloud
         [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
         public delegate void FBCB([MarshalAs(UnmanagedType.LPStr)] string token);
 
+        private bool disposed;
+
+        /// <summary>
+        /// Both the WebView2 failure path and App.OnExit call this; the library is destroyed once.
+        /// </summary>
         public void Dispose()
         {
+            if (disposed)
+            {
+                return;
+            }
+            disposed = true;
             psynclib_destroy();
         }
 
