@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Windows;
+using System.Windows.Input;
 using WpfpCloud.Models;
 
 namespace WpfpCloud.ViewModels
@@ -12,6 +13,17 @@ namespace WpfpCloud.ViewModels
         private bool hasError;
         private bool isSettingsChanged;
         private bool isUploadScreenshotsActivated;
+        private long uploadSpeedLimit;
+        private long downloadSpeedLimit;
+        private long cacheSize;
+        private long minimumDiskSpace;
+        private ICommand saveSettingsCommand;
+
+        /// <summary>
+        /// The engine's settings the Speed and Usage sub-tabs edit, by the index of their flag in
+        /// changedSettings.
+        /// </summary>
+        private static readonly string[] settingNames = { "uploadspeedlimit", "downloadspeedlimit", "cachesize", "minimumdiskspace" };
 
         /// <summary>
         /// One flag per setting edited in the settings view; index 10 is the screenshot upload.
@@ -33,6 +45,58 @@ namespace WpfpCloud.ViewModels
             }
             PreviousLanguage = selectedLanguage;
             isUploadScreenshotsActivated = SyncWrapper.Instance.GetBoolValue("upscreens");
+            LoadSettings();
+        }
+
+        /// <summary>
+        /// Reads the engine's settings into the view's fields.
+        /// </summary>
+        private async void LoadSettings()
+        {
+            uploadSpeedLimit = await SyncWrapper.Instance.GetIntSettings(settingNames[0]);
+            downloadSpeedLimit = await SyncWrapper.Instance.GetIntSettings(settingNames[1]);
+            cacheSize = await SyncWrapper.Instance.GetIntSettings(settingNames[2]);
+            minimumDiskSpace = await SyncWrapper.Instance.GetIntSettings(settingNames[3]);
+            OnPropertyChanged("UploadSpeedLimit");
+            OnPropertyChanged("DownloadSpeedLimit");
+            OnPropertyChanged("CacheSize");
+            OnPropertyChanged("MinimumDiskSpace");
+        }
+
+        /// <summary>
+        /// Writes every setting whose changedSettings flag is set, then clears the flags.
+        /// </summary>
+        public ICommand SaveSettingsCommand
+        {
+            get
+            {
+                if (saveSettingsCommand == null)
+                {
+                    saveSettingsCommand = new DelegateCommand()
+                    {
+                        CommandAction = async () =>
+                        {
+                            long[] values = { UploadSpeedLimit, DownloadSpeedLimit, CacheSize, MinimumDiskSpace };
+                            for (int i = 0; i < settingNames.Length; i++)
+                            {
+                                if (changedSettings[i])
+                                {
+                                    await SyncWrapper.Instance.SetIntSettings(settingNames[i], values[i]);
+                                    changedSettings[i] = false;
+                                }
+                            }
+                            if (changedSettings[10])
+                            {
+                                await SyncWrapper.Instance.SetBoolValue("upscreens", IsUploadScreenshotsActivated);
+                                changedSettings[10] = false;
+                            }
+                            IsSettingsChanged = false;
+                        },
+                        CanExecuteFunc = () => IsSettingsChanged && !HasError
+                    };
+                }
+                return saveSettingsCommand;
+            }
         }
 
         /// <summary>
@@ -98,6 +162,79 @@ namespace WpfpCloud.ViewModels
                     IsSettingsChanged = true;
                     OnPropertyChanged("IsUploadScreenshotsActivated");
                 }
+            }
+        }
+
+        public long UploadSpeedLimit
+        {
+            get { return uploadSpeedLimit; }
+            set
+            {
+                if (uploadSpeedLimit != value)
+                {
+                    uploadSpeedLimit = value;
+                    changedSettings[0] = true;
+                    IsSettingsChanged = true;
+                    OnPropertyChanged("UploadSpeedLimit");
+                }
+            }
+        }
+
+        public long DownloadSpeedLimit
+        {
+            get { return downloadSpeedLimit; }
+            set
+            {
+                if (downloadSpeedLimit != value)
+                {
+                    downloadSpeedLimit = value;
+                    changedSettings[1] = true;
+                    IsSettingsChanged = true;
+                    OnPropertyChanged("DownloadSpeedLimit");
+                }
+            }
+        }
+
+        public long CacheSize
+        {
+            get { return cacheSize; }
+            set
+            {
+                if (cacheSize != value)
+                {
+                    cacheSize = value;
+                    changedSettings[2] = true;
+                    IsSettingsChanged = true;
+                    OnPropertyChanged("CacheSize");
+                }
+            }
+        }
+
+        public long MinimumDiskSpace
+        {
+            get { return minimumDiskSpace; }
+            set
+            {
+                if (minimumDiskSpace != value)
+                {
+                    minimumDiskSpace = value;
+                    changedSettings[3] = true;
+                    IsSettingsChanged = true;
+                    OnPropertyChanged("MinimumDiskSpace");
+                }
+            }
+        }
+
+        /// <summary>
+        /// The mounted drive's root, such as "X:\", read when the view binds it; null while no
+        /// drive is mounted.
+        /// </summary>
+        public string DrivePath
+        {
+            get
+            {
+                char driveLetter = SyncWrapper.Instance.IsFSStarted().Result ? SyncWrapper.Instance.GetMountPoint().Result : '\0';
+                return driveLetter == '\0' ? null : driveLetter + ":\\";
             }
         }
     }
