@@ -160,8 +160,22 @@ namespace WpfpCloud.ViewModels
             open.Click += (sender, e) => WindowHelper.Instance.ShowMainWindow();
             MenuItem exit = new MenuItem() { Header = SettingsViewModel.GetLanguageResource("Exit") };
             exit.Click += (sender, e) => Application.Current.Shutdown();
+            // The first upload asks, through ScreenshotsPopup, to turn screenshot uploads on.
+            MenuItem screenshot = new MenuItem() { Header = SettingsViewModel.GetLanguageResource("Upload screenshot") };
+            screenshot.Click += (sender, e) =>
+            {
+                if (SyncWrapper.Instance.GetBoolValue("upscreens"))
+                {
+                    Clip2Png.GetPng();
+                }
+                else
+                {
+                    WindowHelper.Instance.ShowWindowHelper(new ScreenshotsPopup(), Application.Current.MainWindow);
+                }
+            };
             ContextMenu menu = new ContextMenu();
             menu.Items.Add(open);
+            menu.Items.Add(screenshot);
             menu.Items.Add(exit);
             App.notifyIcon.ContextMenu = menu;
         }
