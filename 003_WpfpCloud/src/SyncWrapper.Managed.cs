@@ -756,6 +756,32 @@ namespace WpfpCloud
             return Task.Run(() => psynclib_tfa_type());
         }
 
+        public Task<int> Register(string email, string password, bool termsAccepted, string binapi, uint locationId, StringBuilder err, int errLen)
+        {
+            return Task.Run(() => psynclib_register(email, password, termsAccepted ? 1 : 0, binapi, locationId, err, errLen));
+        }
+
+        /// <summary>
+        /// The data regions the library offers for a new account.
+        /// </summary>
+        public Task<List<ApiServerModel>> GetApiServers(StringBuilder err, int errLen)
+        {
+            return Task.Run(() =>
+            {
+                List<ApiServerModel> servers = new List<ApiServerModel>();
+                uint count = psynclib_get_apiservers(err, errLen);
+                for (uint i = 0; count != uint.MaxValue && i < count; i++)
+                {
+                    StringBuilder binapi = new StringBuilder(BufferLength);
+                    StringBuilder api = new StringBuilder(BufferLength);
+                    StringBuilder label = new StringBuilder(BufferLength);
+                    psynclib_get_apiservers_by_id(i, binapi, api, label, out uint locationId, BufferLength);
+                    servers.Add(new ApiServerModel { Binpai = binapi.ToString(), LocationId = locationId });
+                }
+                return servers;
+            });
+        }
+
         public List<BackUpModel> GetBackUps()
         {
             List<BackUpModel> backUps = new List<BackUpModel>();
