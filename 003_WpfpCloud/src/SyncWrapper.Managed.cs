@@ -960,5 +960,76 @@ namespace WpfpCloud
         {
             return Task.Run(() => psynclib_delete_backup(backUpId, err));
         }
+
+        // --- join: shares and links ---
+        private static uint SharePermissions(ShareDataModel share)
+        {
+            return (share.CanCreate ? 1u : 0) | (share.CanModify ? 2u : 0) | (share.CanDelete ? 4u : 0) | (share.CanManage ? 8u : 0);
+        }
+
+        public Task<int> ShareFolder(ShareDataModel share, string mail, StringBuilder err, int errLen)
+        {
+            return Task.Run(() => psynclib_share_folder(share.FolderId, ToUtf8(share.ShareName), mail, ToUtf8(share.Message), SharePermissions(share), err, errLen));
+        }
+
+        /// <summary>
+        /// The invited user sets up crypto on their own, so no temporary pass or hint is sent.
+        /// </summary>
+        public Task<int> CryptoShareFolder(ShareDataModel share, string mail, StringBuilder err, int errLen)
+        {
+            return Task.Run(() => psynclib_crypto_share_folder(ToUtf8(share.ShareName), ToUtf8(share.Message), mail, ToUtf8(""), ToUtf8(""), share.FolderId, SharePermissions(share), err, errLen));
+        }
+
+        public Task<int> CancelShareRequest(ulong requestId, StringBuilder err, int errLen)
+        {
+            return Task.Run(() => psynclib_cancel_share_request(requestId, err, errLen));
+        }
+
+        /// <summary>
+        /// No expiry is sent as 0, a date as Unix seconds.
+        /// </summary>
+        public Task<int> ChangeLinkExpire(ulong linkId, DateTime? expire, StringBuilder err, int errLen)
+        {
+            ulong seconds = expire.HasValue ? (ulong)(expire.Value.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds : 0;
+            return Task.Run(() => psynclib_change_link_expire(linkId, seconds, err, errLen));
+        }
+
+        /// <summary>
+        /// An empty password removes the link's password.
+        /// </summary>
+        public Task<int> ChangeLinkPassword(ulong linkId, string password, StringBuilder err, int errLen)
+        {
+            return Task.Run(() => psynclib_change_link_password(linkId, ToUtf8(password), err, errLen));
+        }
+
+        /// <summary>
+        /// The people who may upload to the link; the return value of psynclib_get_email_with_access
+        /// is the id that psynclib_link_remove_access takes.
+        /// </summary>
+        public Task<List<RecieverModel>> GetLinkUsers(ulong linkId)
+        {
+            return Task.Run(() =>
+            {
+                List<RecieverModel> users = new List<RecieverModel>();
+                uint count = psynclib_list_email_with_access(linkId);
+                for (uint i = 0; i < count; i++)
+                {
+                    StringBuilder mail = new StringBuilder(BufferLength);
+                    ulong id = psynclib_get_email_with_access(i, mail, mail.Capacity);
+                    users.Add(new RecieverModel { Id = id, Email = mail.ToString() });
+                }
+                return users;
+            });
+        }
+
+        public Task<int> AddLinkUser(ulong linkId, string mail, StringBuilder err, int errLen)
+        {
+            return Task.Run(() => psynclib_link_add_access(linkId, mail, err, errLen));
+        }
+
+        public Task<int> RemoveLinkUser(ulong linkId, ulong userId, StringBuilder err, int errLen)
+        {
+            return Task.Run(() => psynclib_link_remove_access(linkId, userId, err, errLen));
+        }
     }
 }

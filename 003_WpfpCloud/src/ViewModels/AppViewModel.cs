@@ -186,6 +186,8 @@ namespace WpfpCloud.ViewModels
                 Reminder = (RemindLaterEnum)hours;
             }
             SyncVM.LoadSyncCollection();
+            SharesVM.LoadLinks();
+            SharesVM.LoadBookmarks();
             string[] args = App.startArgs;
             if (args != null && args.Length > 1 && (args[0] == "AddSync" || args[0] == "AddRemoteSync"))
             {

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.ObjectModel;
+using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Messaging;
+using WpfpCloud.Behavior;
 using WpfpCloud.Helpers;
 using WpfpCloud.Models;
 using WpfpCloud.Views;
@@ -14,6 +17,32 @@ namespace WpfpCloud.ViewModels
     /// </summary>
     public class CryptoShareViewModel : ViewModelBase
     {
+        public CryptoShareViewModel()
+        {
+            SendInvitationCommand = new RelayCommand(HandleSendInvitationCommand);
+        }
+
+        public ICommand SendInvitationCommand { get; }
+
+        /// <summary>
+        /// Who the folder in NewShare is shared with (ManageShareTab).
+        /// </summary>
+        public ObservableCollection<ShareDataModel> Shares { get; } = new ObservableCollection<ShareDataModel>();
+
+        private bool isLoading;
+        public bool IsLoading
+        {
+            get { return isLoading; }
+            set
+            {
+                if (isLoading != value)
+                {
+                    isLoading = value;
+                    OnPropertyChanged("IsLoading");
+                }
+            }
+        }
+
         private bool hasError;
         public bool HasError
         {
@@ -83,17 +112,68 @@ namespace WpfpCloud.ViewModels
         }
 
         /// <summary>
-        /// Stops the current user's access to the crypto share in NewShare, then reloads the
-        /// shares.
+        /// Opens CryptoShareView for the crypto share's folder in a CryptoShareWindow, on the invite
+        /// (0) or manage (1) tab.
+        /// </summary>
+        public void ShowCryptoShareWindow(MyShareModel share, int tab)
+        {
+            NewShare = new ShareDataModel { ShareName = share.ShareName, FolderId = share.FolderId };
+            Shares.Clear();
+            foreach (var item in share.Shares)
+            {
+                Shares.Add(item);
+            }
+            var window = new CryptoShareWindow { Title = share.ShareName };
+            window.currentContent.Content = new CryptoShareView { DataContext = this, selectedIndex = tab };
+            if (Application.Current.MainWindow == null)
+            {
+                NotifyIconViewModel.DummyWindow();
+            }
+            WindowHelper.Instance.ShowWindow(window, Application.Current.MainWindow);
+        }
+
+        /// <summary>
+        /// Invites each address typed in the tab (the parameter) to the crypto share, with the
+        /// tab's text as message and NewShare's permissions, then reloads the shares.
+        /// </summary>
+        public async void HandleSendInvitationCommand(object parameter)
+        {
+            var tab = parameter as InviteColaboratorsTab;
+            NewShare.Message = tab.txtUserEntry2.Text;
+            IsLoading = true;
+            foreach (var mail in tab.ProjectsControl.Tokens.ToList())
+            {
+                var err = new StringBuilder(1024);
+                int res = await SyncWrapper.Instance.CryptoShareFolder(NewShare, mail, err, 1024);
+                if (await NotifyIconViewModel.CheckBadLoginToken(res, err.ToString()) > 0)
+                {
+                    break;
+                }
+            }
+            IsLoading = false;
+            NotifyIconViewModel.AppVM.SharesVM.LoadLinks();
+        }
+
+        /// <summary>
+        /// Stops sharing the folder with everyone in Shares: shares are stopped, pending requests
+        /// cancelled. Then reloads the shares.
         /// </summary>
         public async void StopAccessToCryptoShare()
         {
-            var err = new StringBuilder(1024);
-            int res = await SyncWrapper.Instance.StopShare(NewShare.ShareId, err, 1024);
-            if (await NotifyIconViewModel.CheckBadLoginToken(res, err.ToString()) > 0)
+            IsLoading = true;
+            foreach (var share in Shares.ToList())
             {
-                return;
+                var err = new StringBuilder(1024);
+                int res = share.IsRequest
+                    ? await SyncWrapper.Instance.CancelShareRequest(share.ShareId, err, 1024)
+                    : await SyncWrapper.Instance.StopShare(share.ShareId, err, 1024);
+                if (await NotifyIconViewModel.CheckBadLoginToken(res, err.ToString()) > 0)
+                {
+                    break;
+                }
+                Shares.Remove(share);
             }
+            IsLoading = false;
             NotifyIconViewModel.AppVM.SharesVM.LoadLinks();
         }
     }

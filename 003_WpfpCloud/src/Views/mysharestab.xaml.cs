@@ -205,7 +205,7 @@ namespace WpfpCloud.Views
 
         private void OnMenuItemClick(object sender, RoutedEventArgs e)
         {
-            MyShareModel share = null;
+            MyShareModel share = (e.Source as MenuItem).DataContext as MyShareModel;
             MenuItem mi = e.Source as MenuItem;
             if (mi.Name == "Share")
             {
@@ -223,7 +223,7 @@ namespace WpfpCloud.Views
 
         private void ContextMenu_Loaded(object sender, RoutedEventArgs e)
         {
-            ShareDataModel share = null;
+            ShareDataModel share = (e.Source as ContextMenu).DataContext as ShareDataModel;
             var contextMenu = e.Source as ContextMenu;
             if (share == null)
             {
