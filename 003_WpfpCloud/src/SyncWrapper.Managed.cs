@@ -782,6 +782,36 @@ namespace WpfpCloud
             });
         }
 
+        public Task<string> FbAuthorize(FBCB callback)
+        {
+            return Task.Run(() =>
+            {
+                StringBuilder url = new StringBuilder(BufferLength);
+                psynclib_fb_authorize(callback, url, url.Capacity);
+                return url.ToString();
+            });
+        }
+
+        public Task<string> GlAuthorize(FBCB callback)
+        {
+            return Task.Run(() =>
+            {
+                StringBuilder url = new StringBuilder(BufferLength);
+                psynclib_gl_authorize(callback, url, url.Capacity);
+                return url.ToString();
+            });
+        }
+
+        public Task<int> FbLogin(string token, StringBuilder err, int errLen)
+        {
+            return Task.Run(() => psynclib_fb_login(token, err, errLen));
+        }
+
+        public Task<int> GlLogin(string token, StringBuilder err, int errLen)
+        {
+            return Task.Run(() => psynclib_gl_login(token, err, errLen));
+        }
+
         public List<BackUpModel> GetBackUps()
         {
             List<BackUpModel> backUps = new List<BackUpModel>();

@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using WpfpCloud.Behavior;
 using WpfpCloud.Helpers;
+using WpfpCloud.Helpers.Enums;
 using WpfpCloud.Models;
 using WpfpCloud.Views;
 
@@ -68,6 +69,13 @@ namespace WpfpCloud.ViewModels
         private ICommand unlinkCommand;
         private ICommand changePasswordCommand;
         private ICommand saveNewPasswordCommand;
+        private ICommand fbLoginCommand;
+        private ICommand glLoginCommand;
+
+        /// <summary>
+        /// Kept referenced for as long as the library may call it, see psynclib_fb_authorize.
+        /// </summary>
+        private SyncWrapper.FBCB socialCallback;
 
         public ICommand LoginCommand
         {
@@ -236,6 +244,73 @@ namespace WpfpCloud.ViewModels
             else
             {
                 window.Close();
+            }
+        }
+
+        public ICommand FbLoginCommand
+        {
+            get
+            {
+                if (fbLoginCommand == null)
+                {
+                    fbLoginCommand = new RelayCommand(new ExecuteDelegate(HandleFbLoginCommand));
+                }
+                return fbLoginCommand;
+            }
+        }
+
+        public async void HandleFbLoginCommand(object parameter)
+        {
+            await SocialLogin(SyncWrapper.Instance.FbAuthorize, SyncWrapper.Instance.FbLogin, NotifyIconViewModel.AppVM.FBLoginConfirmVM);
+        }
+
+        public ICommand GlLoginCommand
+        {
+            get
+            {
+                if (glLoginCommand == null)
+                {
+                    glLoginCommand = new RelayCommand(new ExecuteDelegate(HandleGlLoginCommand));
+                }
+                return glLoginCommand;
+            }
+        }
+
+        public async void HandleGlLoginCommand(object parameter)
+        {
+            await SocialLogin(SyncWrapper.Instance.GlAuthorize, SyncWrapper.Instance.GlLogin, NotifyIconViewModel.AppVM.GLLoginConfirmVM);
+        }
+
+        /// <summary>
+        /// Opens the provider's sign-in page in the browser; the token the library calls back
+        /// with logs in, or, when no account goes with it, the confirmation page asks for the
+        /// e-mail and data region to register with.
+        /// </summary>
+        private async Task SocialLogin(Func<SyncWrapper.FBCB, Task<string>> authorize, Func<string, StringBuilder, int, Task<int>> login, IPageViewModel confirmPage)
+        {
+            socialCallback = token => Application.Current.Dispatcher.Invoke(() => OnSocialToken(token, login, confirmPage));
+            ProcessStartHelper.OpenUrlInDefaultBrowserNoLID(await authorize(socialCallback));
+        }
+
+        private async void OnSocialToken(string token, Func<string, StringBuilder, int, Task<int>> login, IPageViewModel confirmPage)
+        {
+            AppViewModel app = NotifyIconViewModel.AppVM;
+            StringBuilder err = new StringBuilder(1024);
+            int res = await login(token, err, 1024);
+            if (res == 0)
+            {
+                app.LogRegVM.RaiseLoginSuccess();
+            }
+            else if (res < 0)
+            {
+                MessageHelper.Instance.HandleError(res, err.ToString());
+            }
+            else
+            {
+                await SyncWrapper.Instance.SetStringValue("ap_access_token", token);
+                AppViewModel.isSocialRegistrationStarted = IsSocialRegistrationStartedEnum.Yes;
+                app.HandleChangeViewModelCommand(confirmPage);
+                await app.RegisterVM.LoadServers();
             }
         }
 

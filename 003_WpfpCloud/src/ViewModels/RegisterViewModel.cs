@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Controls;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Messaging;
@@ -52,13 +53,17 @@ namespace WpfpCloud.ViewModels
             }
         }
 
-        /// <summary>
-        /// Shows the page with the library's data regions, which the social confirmation pages
-        /// get too.
-        /// </summary>
         public async void HandleOpenCommand(object parameter)
         {
             NotifyIconViewModel.AppVM.HandleChangeViewModelCommand(this);
+            await LoadServers();
+        }
+
+        /// <summary>
+        /// The library's data regions, sent to the social confirmation pages too.
+        /// </summary>
+        public async Task LoadServers()
+        {
             StringBuilder err = new StringBuilder(1024);
             Servers = await SyncWrapper.Instance.GetApiServers(err, 1024);
             if (Servers.Count == 0)
