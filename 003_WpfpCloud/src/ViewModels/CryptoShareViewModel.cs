@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Messaging;
@@ -134,7 +135,7 @@ namespace WpfpCloud.ViewModels
 
         /// <summary>
         /// Invites each address typed in the tab (the parameter) to the crypto share, with the
-        /// tab's text as message and NewShare's permissions, then reloads the shares.
+        /// tab's text as message and NewShare's permissions, then reloads the shares and Shares.
         /// </summary>
         public async void HandleSendInvitationCommand(object parameter)
         {
@@ -150,8 +151,14 @@ namespace WpfpCloud.ViewModels
                     break;
                 }
             }
+            await NotifyIconViewModel.AppVM.SharesVM.LoadLinks();
+            var folder = NotifyIconViewModel.AppVM.SharesVM.MySharesCompositeCollection.FirstOrDefault(f => f.FolderId == NewShare.FolderId);
+            Shares.Clear();
+            foreach (var share in folder?.Shares ?? Enumerable.Empty<ShareDataModel>())
+            {
+                Shares.Add(share);
+            }
             IsLoading = false;
-            NotifyIconViewModel.AppVM.SharesVM.LoadLinks();
         }
 
         /// <summary>

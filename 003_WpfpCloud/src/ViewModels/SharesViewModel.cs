@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
@@ -109,7 +110,7 @@ namespace WpfpCloud.ViewModels
         /// links), then the contacts, teams and shares, since each share carries its folder's
         /// download link.
         /// </summary>
-        public async void LoadLinks()
+        public async Task LoadLinks()
         {
             IsLoading = true;
             var links = await SyncWrapper.Instance.GetLinks();
