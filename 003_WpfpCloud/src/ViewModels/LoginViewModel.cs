@@ -130,7 +130,6 @@ namespace WpfpCloud.ViewModels
             }
             else
             {
-                loggingIn = false;
                 Message = status;
             }
         }
