@@ -308,8 +308,8 @@ namespace WpfpCloud.ViewModels
             {
                 await SyncWrapper.Instance.SetStringValue("ap_access_token", token);
                 AppViewModel.isSocialRegistrationStarted = IsSocialRegistrationStartedEnum.Yes;
-                app.HandleChangeViewModelCommand(confirmPage);
                 await app.RegisterVM.LoadServers();
+                app.HandleChangeViewModelCommand(confirmPage);
             }
         }
 

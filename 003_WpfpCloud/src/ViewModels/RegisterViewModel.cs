@@ -94,6 +94,11 @@ namespace WpfpCloud.ViewModels
         /// </summary>
         public async void HandleRegisterCommand(object parameter)
         {
+            if (SelectedServer == null)
+            {
+                await LoadServers();
+                return;
+            }
             StringBuilder err = new StringBuilder(1024);
             int res = await SyncWrapper.Instance.Register(UserCredentials.Email, ((PasswordBox)parameter).Password, TermsAccepted, SelectedServer.Binpai, SelectedServer.LocationId, err, 1024);
             if (res != 0)
