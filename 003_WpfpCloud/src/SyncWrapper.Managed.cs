@@ -1003,11 +1003,12 @@ namespace WpfpCloud
         }
 
         /// <summary>
-        /// The invited user sets up crypto on their own, so no temporary pass or hint is sent.
+        /// tempPass and hint are the temporary pass set in SetTempPassView; left empty, the invited
+        /// user sets up crypto on their own.
         /// </summary>
-        public Task<int> CryptoShareFolder(ShareDataModel share, string mail, StringBuilder err, int errLen)
+        public Task<int> CryptoShareFolder(ShareDataModel share, string mail, string tempPass, string hint, StringBuilder err, int errLen)
         {
-            return Task.Run(() => psynclib_crypto_share_folder(ToUtf8(share.ShareName), ToUtf8(share.Message), mail, ToUtf8(""), ToUtf8(""), share.FolderId, SharePermissions(share), err, errLen));
+            return Task.Run(() => psynclib_crypto_share_folder(ToUtf8(share.ShareName), ToUtf8(share.Message), mail, ToUtf8(tempPass), ToUtf8(hint), share.FolderId, SharePermissions(share), err, errLen));
         }
 
         public Task<int> CancelShareRequest(ulong requestId, StringBuilder err, int errLen)

@@ -135,17 +135,24 @@ namespace WpfpCloud.ViewModels
 
         /// <summary>
         /// Invites each address typed in the tab (the parameter) to the crypto share, with the
-        /// tab's text as message and NewShare's permissions, then reloads the shares and Shares.
+        /// tab's text as message, its temporary pass and hint and NewShare's permissions, then
+        /// reloads the shares and Shares.
         /// </summary>
         public async void HandleSendInvitationCommand(object parameter)
         {
             var tab = parameter as InviteColaboratorsTab;
             NewShare.Message = tab.txtUserEntry2.Text;
+            string tempPass = tab.tempPass.cryptoBox.Password;
+            if (tempPass != tab.tempPass.reCryptoBox.Password)
+            {
+                await MessageHelper.Instance.ShowError(SettingsViewModel.GetLanguageResource("Error"), "The passes do not match");
+                return;
+            }
             IsLoading = true;
             foreach (var mail in tab.ProjectsControl.Tokens.ToList())
             {
                 var err = new StringBuilder(1024);
-                int res = await SyncWrapper.Instance.CryptoShareFolder(NewShare, mail, err, 1024);
+                int res = await SyncWrapper.Instance.CryptoShareFolder(NewShare, mail, tempPass, tab.tempPass.hintBox.Text, err, 1024);
                 if (await NotifyIconViewModel.CheckBadLoginToken(res, err.ToString()) > 0)
                 {
                     break;
