@@ -49,6 +49,10 @@ namespace WpfpCloud
             BasicConfigurator.Configure(appender);
             NotifyIconViewModel.log.Info("Start " + string.Join(" ", e.Args));
 
+            // RegistryHelper writes only into existing keys; the context menu reads the sync
+            // folders from this one.
+            Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software\\briviTec\\AppPFolders").Dispose();
+
             // Every exported language dictionary; the saved language's one is merged.
             CompositionContainer container = new CompositionContainer(new AssemblyCatalog(Assembly.GetExecutingAssembly()));
             container.ComposeParts(BaseModel.Instance.ImportCatalog);
