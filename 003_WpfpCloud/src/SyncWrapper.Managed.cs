@@ -103,6 +103,15 @@ namespace WpfpCloud
             return Encoding.UTF8.GetString(buffer, 0, length);
         }
 
+        /// <summary>
+        /// The top-level fields of a JSON object as text, "" for a missing one.
+        /// </summary>
+        private static Func<string, string> JsonFields(string json)
+        {
+            var root = System.Xml.Linq.XElement.Load(System.Runtime.Serialization.Json.JsonReaderWriterFactory.CreateJsonReader(Encoding.UTF8.GetBytes(json), System.Xml.XmlDictionaryReaderQuotas.Max));
+            return key => root.Element(key)?.Value ?? "";
+        }
+
         public Task<int> AddSync(string localPath, byte[] remotePath, uint syncType)
         {
             return Task.Run(() => unchecked((int)psynclib_add_sync_name(ToUtf8(localPath), ToCString(remotePath), syncType)));
@@ -570,8 +579,7 @@ namespace WpfpCloud
                     byte[] comment = new byte[BufferLength * 4];
                     byte[] name = new byte[BufferLength * 4];
                     ulong linkId = psynclib_get_link(i, info, code, comment, out int commentLen, name, out int nameLen, info.Capacity, out byte icon);
-                    var root = System.Xml.Linq.XElement.Load(System.Runtime.Serialization.Json.JsonReaderWriterFactory.CreateJsonReader(Encoding.UTF8.GetBytes(info.Length > 0 ? info.ToString() : "{}"), System.Xml.XmlDictionaryReaderQuotas.Max));
-                    Func<string, string> field = key => root.Element(key)?.Value ?? "";
+                    Func<string, string> field = JsonFields(info.Length > 0 ? info.ToString() : "{}");
                     ulong.TryParse(field("itemid"), out ulong itemId);
                     ulong.TryParse(field("traffic"), out ulong traffic);
                     ulong.TryParse(field("downloads"), out ulong downloads);
@@ -919,8 +927,7 @@ namespace WpfpCloud
                 UserArgs user = new UserArgs();
                 if (psynclib_get_userinfo(email, currency, language, userinfo) == 0 && userinfo.ToString().StartsWith("{"))
                 {
-                    var root = System.Xml.Linq.XElement.Load(System.Runtime.Serialization.Json.JsonReaderWriterFactory.CreateJsonReader(Encoding.UTF8.GetBytes(userinfo.ToString()), System.Xml.XmlDictionaryReaderQuotas.Max));
-                    Func<string, string> field = key => root.Element(key)?.Value ?? "";
+                    Func<string, string> field = JsonFields(userinfo.ToString());
                     user.IsBusiness = field("business") == "true";
                     user.IsOwner = field("owner") == "true";
                     user.IsVerified = field("emailverified") == "true";
