@@ -35,6 +35,8 @@ namespace WpfpCloud
             psynclib_destroy();
         }
 
+        // The wrappers that callers do not await (DeleteSync, RefreshLinks, SetStringValue ...) run
+        // their import before they return, so what the caller reads next sees the change.
         private const int BufferLength = 1024;
         private const uint FolderFlagEncrypted = 1;
 
@@ -124,17 +126,19 @@ namespace WpfpCloud
 
         public Task<int> ChangeLinkUploud(ulong linkId, int forEveryone, int forChosenUsers, StringBuilder err, int errLen)
         {
-            return Task.Run(() => psynclib_change_link_enable_upload(linkId, forEveryone, forChosenUsers, err, errLen));
+            return Task.FromResult(psynclib_change_link_enable_upload(linkId, forEveryone, forChosenUsers, err, errLen));
         }
 
         public Task CleanUpTask(int status)
         {
-            return Task.Run(() => psynclib_clean_uptasks(status));
+            psynclib_clean_uptasks(status);
+            return Task.CompletedTask;
         }
 
         public Task ClearErrorList()
         {
-            return Task.Run(() => psynclib_clean_stuck_list());
+            psynclib_clean_stuck_list();
+            return Task.CompletedTask;
         }
 
         public Task<LinkModel> CreatePublicLink(string path, StringBuilder err, int errLen)
@@ -237,14 +241,18 @@ namespace WpfpCloud
             });
         }
 
+        /// <summary>
+        /// File requests (the upload links listed in RequestFiles) have their own import.
+        /// </summary>
         public Task<int> DeleteLink(ulong linkId, StringBuilder err, int errLen)
         {
-            return Task.Run(() => psynclib_delete_link((long)linkId, err, errLen));
+            bool upload = SharesViewModel.RequestFiles.Any(l => l.LinkId == linkId);
+            return Task.FromResult(upload ? psynclib_delete_upload_link(linkId, err, errLen) : psynclib_delete_link((long)linkId, err, errLen));
         }
 
         public Task<int> DeleteSync(uint syncId)
         {
-            return Task.Run(() => psynclib_delete_sync(syncId));
+            return Task.FromResult(psynclib_delete_sync(syncId));
         }
 
         public Task<string> GetAppName()
@@ -367,14 +375,16 @@ namespace WpfpCloud
         /// </summary>
         public Task GetStringValue(string name, StringBuilder value, int len)
         {
-            return Task.Run(() =>
-            {
-                byte[] buffer = new byte[len];
-                psynclib_get_string_value(name, buffer, len);
-                int end = Array.IndexOf(buffer, (byte)0);
-                value.Clear();
-                value.Append(FromUtf8(buffer, end < 0 ? len : end));
-            });
+            return Task.Run(() => ReadStringValue(name, value, len));
+        }
+
+        public void ReadStringValue(string name, StringBuilder value, int len)
+        {
+            byte[] buffer = new byte[len];
+            psynclib_get_string_value(name, buffer, len);
+            int end = Array.IndexOf(buffer, (byte)0);
+            value.Clear();
+            value.Append(FromUtf8(buffer, end < 0 ? len : end));
         }
 
         public Task<uint> GetSyncListCount()
@@ -463,7 +473,8 @@ namespace WpfpCloud
 
         public Task Logout()
         {
-            return Task.Run(() => psynclib_logout());
+            psynclib_logout();
+            return Task.CompletedTask;
         }
 
         /// <summary>
@@ -472,28 +483,31 @@ namespace WpfpCloud
         /// </summary>
         public Task<string> ModifyShare(ShareDataModel share, StringBuilder err, int errLen)
         {
-            uint permissions = (share.CanCreate ? 1u : 0) | (share.CanModify ? 2u : 0) | (share.CanDelete ? 4u : 0) | (share.CanManage ? 8u : 0);
-            return Task.Run(() => psynclib_modify_share(share.ShareId, permissions, err, errLen).ToString());
+            return Task.Run(() => psynclib_modify_share(share.ShareId, SharePermissions(share), err, errLen).ToString());
         }
 
         public Task RefreshLinks()
         {
-            return Task.Run(() => psynclib_cache_links_all());
+            psynclib_cache_links_all();
+            return Task.CompletedTask;
         }
 
         public Task SetBoolValue(string name, bool value)
         {
-            return Task.Run(() => psynclib_set_bool_value(name, value ? 1 : 0));
+            psynclib_set_bool_value(name, value ? 1 : 0);
+            return Task.CompletedTask;
         }
 
         public Task SetStatus(int statusId, int status)
         {
-            return Task.Run(() => psynclib_set_status(statusId, status));
+            psynclib_set_status(statusId, status);
+            return Task.CompletedTask;
         }
 
         public Task SetStringValue(string name, string value)
         {
-            return Task.Run(() => psynclib_set_string_value(name, value));
+            psynclib_set_string_value(name, value);
+            return Task.CompletedTask;
         }
 
         public Task<List<TFADevicesModel>> TFAGetDevices(uint count)
@@ -504,8 +518,8 @@ namespace WpfpCloud
                 for (uint i = 0; i < count; i++)
                 {
                     StringBuilder name = new StringBuilder(BufferLength);
-                    uint id = psynclib_get_tfa_device_by_index(i, name);
-                    devices.Add(new TFADevicesModel { Id = id, Name = name.ToString() });
+                    psynclib_get_tfa_device_by_index(i, name);
+                    devices.Add(new TFADevicesModel { Name = name.ToString() });
                 }
                 return devices;
             });
@@ -532,12 +546,14 @@ namespace WpfpCloud
 
         public Task TFASetCode(string code, bool trusted, bool isRecovery)
         {
-            return Task.Run(() => psynclib_tfa_set_code(code, trusted ? 1 : 0, isRecovery ? 1 : 0));
+            psynclib_tfa_set_code(code, trusted ? 1 : 0, isRecovery ? 1 : 0);
+            return Task.CompletedTask;
         }
 
         public Task Unlink()
         {
-            return Task.Run(() => psynclib_unlink());
+            psynclib_unlink();
+            return Task.CompletedTask;
         }
 
         public Task<int> VerifyRestrictedEmail(StringBuilder err, int errLen)

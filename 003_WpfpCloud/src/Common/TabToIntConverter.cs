@@ -52,9 +52,8 @@ namespace WpfpCloud.Common
         {
             if ((bool)value)
             {
-                // Choosing the tab whose parameter is "7" refreshes shared links; the string
-                // comparison relies on the parameter being a string.
-                if (parameter.Equals("7"))
+                // Choosing the tab whose parameter is 7 refreshes shared links.
+                if (parameter.ToString() == "7")
                 {
                     NewMethod();
                 }

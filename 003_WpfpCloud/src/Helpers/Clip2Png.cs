@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Windows;
 using System.Windows.Media.Imaging;
+using WpfpCloud.Helpers.Enums;
 using WpfpCloud.ViewModels;
 
 namespace WpfpCloud.Helpers
@@ -34,6 +35,7 @@ namespace WpfpCloud.Helpers
             if (link.Length > 0)
             {
                 Clipboard.SetDataObject(link.ToString());
+                NotifyIconViewModel.balloontype = BalloonTypeEnum.CopyLink;
                 var icon = new System.Drawing.Icon(Application.GetResourceStream(new Uri("pack://application:,,,/briviTec;component/Resources/icon-ultimateEmb.ico")).Stream);
                 App.notifyIcon.ShowBalloonTip(SettingsViewModel.GetLanguageResource("Link copied to clipboard"), link.ToString(), icon, false);
             }

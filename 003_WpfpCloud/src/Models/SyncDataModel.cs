@@ -9,7 +9,7 @@ namespace WpfpCloud.Models
         public string remoteFolderPath;
         private string localFolderName;
         private string remoteFolderName;
-        private SyncMode mode;
+        private SyncMode mode = SyncMode.TwoWay;
         private bool isSelected;
 
         public string LocalFolderPath

@@ -5,7 +5,6 @@ namespace WpfpCloud.Models
     /// </summary>
     public class TFADevicesModel
     {
-        public uint Id { get; set; }
         public string Name { get; set; }
     }
 }

@@ -349,6 +349,7 @@ namespace WpfpCloud.ViewModels
             }
             IsButtonsEnabled = true;
 
+            NotifyIconViewModel.AppVM.SyncVM.LoadSyncCollection();
             CloseWindowAndNavigate(parameter);
         }
 

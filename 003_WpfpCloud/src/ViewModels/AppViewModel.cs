@@ -44,7 +44,6 @@ namespace WpfpCloud.ViewModels
         public UploadsViewModel UploudsVM { get; } = new UploadsViewModel();
         public AddMultiSyncViewModel AddMultiSyncVM { get; } = new AddMultiSyncViewModel();
         public TFAViewModel TFAVM { get; } = new TFAViewModel();
-        public AboutViewModel AboutVM { get; } = new AboutViewModel();
         public LoadingViewModel LoadingVM { get; } = new LoadingViewModel();
         public FBLoginConfirmViewModel FBLoginConfirmVM { get; } = new FBLoginConfirmViewModel();
         public GLLoginConfirmViewModel GLLoginConfirmVM { get; } = new GLLoginConfirmViewModel();

@@ -101,13 +101,13 @@ namespace WpfpCloud.ViewModels
         }
 
         /// <summary>
-        /// The engine's status after a login was started: a two-factor request on the login page
-        /// opens the TFA page, a sync status means the login succeeded, anything else is handed on
-        /// as the message (LoginRegisterViewModel shows the login errors it knows).
+        /// Each change of the engine's status is handed on as the message (LoginRegisterViewModel
+        /// shows the ones it knows). After a login was started, a two-factor request on the login
+        /// page opens the TFA page and a sync status means the login succeeded.
         /// </summary>
         public void HandleStatus(string status)
         {
-            if (!loggingIn || status == lastStatus)
+            if (status == lastStatus)
             {
                 return;
             }
@@ -119,7 +119,11 @@ namespace WpfpCloud.ViewModels
         {
             AppViewModel app = NotifyIconViewModel.AppVM;
             PStatusEnum value;
-            if (status == "Two Factor Auth Err" && app.CurrentPageViewModel == this)
+            if (!loggingIn)
+            {
+                Message = status;
+            }
+            else if (status == "Two Factor Auth Err" && app.CurrentPageViewModel == this)
             {
                 await ShowTFAPage(app);
             }
@@ -187,6 +191,8 @@ namespace WpfpCloud.ViewModels
             app.LoggedInUser = false;
             app.SyncVM.ClearSyncCollection();
             SyncViewModel.SyncCollection.Clear();
+            app.LogRegVM.IsWBVisible = false;
+            app.LogRegVM.IsLoading = false;
             app.HandleChangeViewModelCommand(app.LogRegVM);
         }
 
@@ -307,7 +313,6 @@ namespace WpfpCloud.ViewModels
             else
             {
                 await SyncWrapper.Instance.SetStringValue("ap_access_token", token);
-                AppViewModel.isSocialRegistrationStarted = IsSocialRegistrationStartedEnum.Yes;
                 await app.RegisterVM.LoadServers();
                 app.HandleChangeViewModelCommand(confirmPage);
             }
@@ -325,13 +330,14 @@ namespace WpfpCloud.ViewModels
 
         /// <summary>
         /// Registers the e-mail with the social token held in "ap_access_token" (the confirmation
-        /// pages clear it right after) on the chosen API server, then logs in.
+        /// pages clear it right after this returns, so it is read first) on the chosen API server,
+        /// then logs in.
         /// </summary>
         private async Task SocialRegister(string email, string binapi, uint locationId, Func<string, string, StringBuilder, int, string, int, Task<int>> register)
         {
-            IsLoading = true;
             var token = new StringBuilder(1024);
-            await SyncWrapper.Instance.GetStringValue("ap_access_token", token, 1024);
+            SyncWrapper.Instance.ReadStringValue("ap_access_token", token, 1024);
+            IsLoading = true;
             var err = new StringBuilder(1024);
             int res = await register(email, token.ToString(), err, 1024, binapi, (int)locationId);
             IsLoading = false;

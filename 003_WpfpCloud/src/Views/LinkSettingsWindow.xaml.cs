@@ -127,6 +127,8 @@ namespace WpfpCloud.Views
                 // Closes only after the user confirms; the answer written to the buffer is not
                 // checked before closing.
                 SyncWrapper.Instance.DeleteLink(NotifyIconViewModel.AppVM.SharesVM.SelectedLink.LinkId, strBuilder, 1024);
+                SharesViewModel.Links.Remove(model);
+                SharesViewModel.RequestFiles.Remove(model);
 				Close();
 			}
 			// Marked handled so the hyperlink does not also try to navigate to its target.

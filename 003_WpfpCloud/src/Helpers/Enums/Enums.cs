@@ -32,8 +32,7 @@ namespace WpfpCloud.Helpers.Enums
 
     public enum IsSocialRegistrationStartedEnum
     {
-        No,
-        Yes
+        No
     }
 
     public enum StoragePlanEnum
