@@ -250,6 +250,16 @@ namespace WpfpCloud
             return Task.FromResult(upload ? psynclib_delete_upload_link(linkId, err, errLen) : psynclib_delete_link((long)linkId, err, errLen));
         }
 
+        public int Pause()
+        {
+            return psynclib_pause();
+        }
+
+        public int Resume()
+        {
+            return psynclib_resume();
+        }
+
         public Task<int> DeleteSync(uint syncId)
         {
             return Task.FromResult(psynclib_delete_sync(syncId));

@@ -27,6 +27,8 @@ namespace WpfpCloud.ViewModels
         {
             LogRegVM.LoginSuccess += OnLoginSuccess;
             LogRegVM.FirstLoginSuccess += OnLoginSuccess;
+            // The main window's status texts are converted from the whole model.
+            Status.PropertyChanged += (sender, e) => OnPropertyChanged("Status");
             CurrentPageViewModel = LoadingVM;
             ShowFirstPage();
         }

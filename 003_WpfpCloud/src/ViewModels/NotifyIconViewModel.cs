@@ -2,6 +2,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using WpfpCloud.Common;
 using WpfpCloud.Helpers;
 using WpfpCloud.Helpers.Enums;
 using WpfpCloud.Models;
@@ -173,8 +175,26 @@ namespace WpfpCloud.ViewModels
                     WindowHelper.Instance.ShowWindowHelper(new ScreenshotsPopup(), Application.Current.MainWindow);
                 }
             };
+            // Pause while the engine runs, Resume while it is Paused or Stopped; the header and
+            // icon follow the status.
+            MenuItem playPause = new MenuItem();
+            StatusToPlayPauseConverter converter = new StatusToPlayPauseConverter();
+            playPause.SetBinding(MenuItem.HeaderProperty, new Binding("Status") { Source = AppVM.Status, Converter = converter, ConverterParameter = "ToText" });
+            playPause.SetBinding(MenuItem.IconProperty, new Binding("Status") { Source = AppVM.Status, Converter = converter, ConverterParameter = "ToIcon" });
+            playPause.Click += (sender, e) =>
+            {
+                if (AppVM.Status.Status == PStatusEnum.Paused || AppVM.Status.Status == PStatusEnum.Stopped)
+                {
+                    SyncWrapper.Instance.Resume();
+                }
+                else
+                {
+                    SyncWrapper.Instance.Pause();
+                }
+            };
             ContextMenu menu = new ContextMenu();
             menu.Items.Add(open);
+            menu.Items.Add(playPause);
             menu.Items.Add(screenshot);
             menu.Items.Add(exit);
             App.notifyIcon.ContextMenu = menu;
