@@ -29,7 +29,14 @@ namespace WpfpCloud
         protected override async void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
-            startArgs = string.Join(" ", e.Args).Split('|').Select(a => a.Trim().Trim('"')).Where(a => a.Length > 0).ToArray();
+            // One engine and one tray icon: a client that runs already takes the command line.
+            string commandLine = string.Join(" ", e.Args);
+            if (ShellExtServer.HandOn(commandLine))
+            {
+                Shutdown();
+                return;
+            }
+            startArgs = ShellExtServer.Split(commandLine);
 
             // The log goes to <local application data>\briviTec\log.txt.
             PatternString file = new PatternString("%localappdata\\briviTec\\log.txt");
@@ -80,6 +87,7 @@ namespace WpfpCloud
             notifyIcon.DataContext = notifyIconViewModel;
             notifyIconViewModel.UpdateMenu();
             notifyIcon.TrayMouseDoubleClick += (sender, args) => WindowHelper.Instance.ShowMainWindow();
+            ShellExtServer.Start(culture.Name);
 
             WindowHelper.Instance.ShowMainWindow();
         }

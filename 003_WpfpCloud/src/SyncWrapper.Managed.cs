@@ -86,6 +86,7 @@ namespace WpfpCloud
             model.Downloadstr = download.ToString();
             model.Uploadstr = upload.ToString();
             NotifyIconViewModel.AppVM.LoginVM.HandleStatus(status.ToString());
+            ShellExtServer.OnStatus(status.ToString());
         }
 
         private static byte[] ToUtf8(string text)
@@ -165,7 +166,7 @@ namespace WpfpCloud
 
         /// <summary>
         /// One link over several items: folders and files are passed by id, resolved from their
-        /// paths on the drive. comment goes in as the link's root and may be null.
+        /// remote paths. comment goes in as the link's root and may be null.
         /// </summary>
         public Task<LinkModel> CreatePublicLinkTree(string name, byte[] comment, List<byte[]> utf8Paths, StringBuilder err, int errLen)
         {
@@ -178,9 +179,10 @@ namespace WpfpCloud
                 {
                     string path = Encoding.UTF8.GetString(utf8Path);
                     paths.Add(path);
-                    if (System.IO.Directory.Exists(path))
+                    ulong folderId = psynclib_get_folderid_by_path(ToCString(utf8Path));
+                    if (folderId != ulong.MaxValue)
                     {
-                        folders.Add(psynclib_get_fsfolderid_by_path(ToCString(utf8Path), out uint flags, out uint permissions));
+                        folders.Add(folderId);
                     }
                     else
                     {
@@ -215,6 +217,32 @@ namespace WpfpCloud
         public Task<int> CreateRemoteFolder(string path, StringBuilder err, int errLen)
         {
             return CreateRemoteFolder(Encoding.UTF8.GetBytes(path), err, errLen);
+        }
+
+        /// <summary>
+        /// Uploads a local file, or a folder with all it holds, into the remote folder; false when
+        /// any upload failed. A folder that exists remotely already is uploaded into.
+        /// </summary>
+        public Task<bool> Upload(string localPath, string remoteFolder)
+        {
+            return Task.Run(() => UploadItem(localPath, remoteFolder));
+        }
+
+        private static bool UploadItem(string localPath, string remoteFolder)
+        {
+            string name = System.IO.Path.GetFileName(localPath.TrimEnd('\\'));
+            if (!System.IO.Directory.Exists(localPath))
+            {
+                return psynclib_upload_file_as(remoteFolder, name, localPath, out ulong fileId) == 0;
+            }
+            string folder = remoteFolder.TrimEnd('/') + "/" + name;
+            psynclib_create_remote_folder_by_path(ToUtf8(folder), new StringBuilder(BufferLength), BufferLength);
+            bool uploaded = true;
+            foreach (string entry in System.IO.Directory.GetFileSystemEntries(localPath))
+            {
+                uploaded &= UploadItem(entry, folder);
+            }
+            return uploaded;
         }
 
         public Task<LinkModel> CreateUploadLink(string path, string comment, StringBuilder err, int errLen)

@@ -86,6 +86,7 @@ namespace WpfpCloud.ViewModels
                 if (loggedInUser != value)
                 {
                     loggedInUser = value;
+                    RegistryHelper.SetRegistryCurrentUser(@"Software\briviTec", "Logged", value.ToString());
                     OnPropertyChanged("LoggedInUser");
                 }
             }

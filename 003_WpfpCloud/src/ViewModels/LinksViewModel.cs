@@ -626,6 +626,7 @@ namespace WpfpCloud.ViewModels
                 else if (type == LinkWindowEnum.UPLOAD)
                 {
                     openWindow = new GenerateUploadLinkWindow();
+                    ShowOwnedWindow(ownedWindow, openWindow);
                 }
             }
         }
