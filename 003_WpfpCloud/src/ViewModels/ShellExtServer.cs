@@ -234,6 +234,8 @@ namespace WpfpCloud.ViewModels
                     app.SharesVM.HandleOpenInviteWindowCommand(await FolderShare(paths[0]));
                     break;
                 case "CopyRequest":
+                case null:
+                    // A plain second start shows the main window too.
                     WindowHelper.Instance.ShowMainWindow();
                     break;
             }
