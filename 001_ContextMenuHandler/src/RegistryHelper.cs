@@ -25,14 +25,16 @@ namespace ContextMenuHandler
         {
             try
             {
-                var hive = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, is64Bit ? RegistryView.Registry64 : RegistryView.Registry32);
-                // Returns null when the key does not exist; the following call then throws and the
-                // catch returns "", not defaultValue.
-                var keyProgram = hive.OpenSubKey(key);
-                // defaultValue applies only when the key exists but the value does not; a
-                // non-string value makes the cast throw.
-                string value = (string)keyProgram.GetValue(valueName, defaultValue);
-                return value;
+                // OpenSubKey returns null when the key does not exist, and then defaultValue is
+                // returned.
+                using (var hive = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, is64Bit ? RegistryView.Registry64 : RegistryView.Registry32))
+                using (var keyProgram = hive.OpenSubKey(key))
+                {
+                    // defaultValue also applies when the key exists but the value does not; a
+                    // non-string value makes the cast throw.
+                    string value = keyProgram == null ? defaultValue : (string)keyProgram.GetValue(valueName, defaultValue);
+                    return value;
+                }
             }
             catch (Exception ex)
             {
@@ -51,11 +53,12 @@ namespace ContextMenuHandler
         {
             try
             {
-                var hive = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, is64Bit ? RegistryView.Registry64 : RegistryView.Registry32);
-                // Opened writable; a missing key yields null and the write fails, since nothing
-                // creates the key.
-                var keyProgram = hive.OpenSubKey(keyName, true);
-                keyProgram.SetValue(valueName, value);
+                // Opened writable; a missing key is created first.
+                using (var hive = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, is64Bit ? RegistryView.Registry64 : RegistryView.Registry32))
+                using (var keyProgram = hive.CreateSubKey(keyName))
+                {
+                    keyProgram.SetValue(valueName, value);
+                }
             }
             catch (Exception ex)
             {

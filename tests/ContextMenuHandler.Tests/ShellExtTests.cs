@@ -29,5 +29,15 @@ namespace ContextMenuHandler.Tests
 
             Assert.Equal(shown, menu != null);
         }
+
+        [Fact]
+        public void ASettingUnderAMissingKeyReadsAsTheDefaultAndIsStoredWhenSet()
+        {
+            Registry.CurrentUser.DeleteSubKeyTree("Software\\briviTec\\New", false);
+
+            Assert.Equal("en", RegistryHelper.ReadRegistryCurrentUser("Software\\briviTec\\New", "lang", "en"));
+            RegistryHelper.SetRegistryCurrentUser("Software\\briviTec\\New", "lang", "de");
+            Assert.Equal("de", RegistryHelper.ReadRegistryCurrentUser("Software\\briviTec\\New", "lang", "en"));
+        }
     }
 }
