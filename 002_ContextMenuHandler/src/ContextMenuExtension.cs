@@ -1000,9 +1000,7 @@ namespace ContextMenuHandler
             {
                 if (!string.IsNullOrEmpty(item))
                 {
-                    // The separator sits inside the quotes here, giving "path|" rather than
-                    // "path"| as the other launchers do.
-                    items.Append("\"" + item + "|\"");
+                    items.Append("\"" + item + "\"" + "|");
                 }
             }
 

@@ -9,42 +9,45 @@ namespace ContextMenuHandler
         /// <summary>
         /// Wire format in both directions: 4-byte little-endian length, then that many UTF-8 bytes.
         /// Only a connect or IO timeout yields ""; other exceptions reach the caller. The stream is
-        /// never disposed.
+        /// disposed on every path.
         /// </summary>
         public string Send(string SendStr, string PipeName, int TimeOut = 1000)
         {
             try
             {
-                var pipeClient = new NamedPipeClientStream(
+                using (var pipeClient = new NamedPipeClientStream(
                         ".",
                         PipeName,
                         PipeDirection.InOut,
-                        PipeOptions.Asynchronous);
+                        PipeOptions.Asynchronous))
+                {
+                    pipeClient.Connect(TimeOut);
 
-                pipeClient.Connect(TimeOut);
+                    var mesBytes = Encoding.Unicode.GetBytes(SendStr);
+                    // The round trip through UTF-16 is equivalent to Encoding.UTF8.GetBytes(SendStr);
+                    // e.g. "é" becomes 2 bytes, so len counts bytes, not characters.
+                    var utf8Bytes = Encoding.Convert(Encoding.Unicode, Encoding.UTF8, mesBytes);
+                    var len = (utf8Bytes.Length);
+                    pipeClient.Write(BitConverter.GetBytes(len), 0, 4);
 
-                var mesBytes = Encoding.Unicode.GetBytes(SendStr);
-                // The round trip through UTF-16 is equivalent to Encoding.UTF8.GetBytes(SendStr);
-                // e.g. "é" becomes 2 bytes, so len counts bytes, not characters.
-                var utf8Bytes = Encoding.Convert(Encoding.Unicode, Encoding.UTF8, mesBytes);
-                var len = (utf8Bytes.Length);
-                pipeClient.Write(BitConverter.GetBytes(len), 0, 4);
+                    pipeClient.Write(utf8Bytes, 0, utf8Bytes.Length);
 
-                pipeClient.Write(utf8Bytes, 0, utf8Bytes.Length);
+                    byte[] bytes = new byte[4];
+                    // A single Read may return fewer bytes than asked for, so each part is read until
+                    // it is whole or the pipe ends.
+                    for (int read = 0, n = 1; read < 4 && n > 0; read += n)
+                        n = pipeClient.Read(bytes, read, 4 - read);
+                    var numBytesLength = BitConverter.ToInt32(bytes, 0);
+                    var numBytes = new byte[numBytesLength];
+                    for (int read = 0, n = 1; read < numBytesLength && n > 0; read += n)
+                        n = pipeClient.Read(numBytes, read, numBytesLength - read);
 
-                byte[] bytes = new byte[4];
-                // A single Read may return fewer bytes than asked for; a short read leaves the
-                // rest of the buffer zeroed and the reply cut short.
-                pipeClient.Read(bytes, 0, 4);
-                var numBytesLength = BitConverter.ToInt32(bytes, 0);
-                var numBytes = new byte[numBytesLength];
-                pipeClient.Read(numBytes, 0, numBytesLength);
+                    var uniBytes = Encoding.Convert(Encoding.UTF8, Encoding.Unicode, numBytes);
+                    var resultStr = Encoding.Unicode.GetString(uniBytes, 0, uniBytes.Length);
 
-                var uniBytes = Encoding.Convert(Encoding.UTF8, Encoding.Unicode, numBytes);
-                var resultStr = Encoding.Unicode.GetString(uniBytes, 0, uniBytes.Length);
 
-                
-                return resultStr;
+                    return resultStr;
+                }
             }
             catch (TimeoutException)
             {

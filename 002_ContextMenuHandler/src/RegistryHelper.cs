@@ -16,12 +16,14 @@ namespace ContextMenuHandler
         {
             try
             {
-                var currentUserKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser,
-                    is64Bit ? RegistryView.Registry64 : RegistryView.Registry32);
-                var subkey = currentUserKey.OpenSubKey(key);
-                // A missing key makes subkey null and lands in the catch, which returns "" instead
-                // of defaultValue. A non-string value also throws here.
-                return (string)subkey.GetValue(valueName, defaultValue);
+                using (var currentUserKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser,
+                    is64Bit ? RegistryView.Registry64 : RegistryView.Registry32))
+                using (var subkey = currentUserKey.OpenSubKey(key))
+                {
+                    // A missing key makes subkey null and gives defaultValue. A non-string value
+                    // throws here.
+                    return subkey == null ? defaultValue : (string)subkey.GetValue(valueName, defaultValue);
+                }
             }
             catch (Exception e)
             {
@@ -34,10 +36,13 @@ namespace ContextMenuHandler
         {
             try
             {
-                var currentUserKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser,
-                    is64Bit ? RegistryView.Registry64 : RegistryView.Registry32);
-                // A missing key throws here, is logged, and the value is not created.
-                currentUserKey.OpenSubKey(keyName, true).SetValue(valueName, value);
+                // A missing key is created first.
+                using (var currentUserKey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser,
+                    is64Bit ? RegistryView.Registry64 : RegistryView.Registry32))
+                using (var subkey = currentUserKey.CreateSubKey(keyName))
+                {
+                    subkey.SetValue(valueName, value);
+                }
             }
             catch (Exception e)
             {

@@ -24,6 +24,16 @@ namespace ContextMenuHandler.Tests
             Assert.Equal(new[] { "DownloadLink|/Docs/a.docx|" }, Commands());
         }
 
+        [Fact]
+        public void AnswersThatArriveInPiecesAreReadWhole()
+        {
+            Client();
+            Split = true;
+            Answer = request => request.StartsWith("CheckExt|") ? "true" : "false";
+
+            Assert.Equal("Edit document;Share[Copy Download Link]", Tree(Menu(Item("P:/Docs/a.docx")).Items));
+        }
+
         [Theory]
         [InlineData("Locked", "Unlock Crypto", "UnlockCrypto")]
         [InlineData("Unlocked", "Lock Crypto", "LockCrypto")]

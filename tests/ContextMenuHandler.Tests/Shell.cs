@@ -19,6 +19,10 @@ namespace ContextMenuHandler.Tests
         public static readonly string Root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cmh-" + Guid.NewGuid().ToString("N"))).FullName;
         public static readonly ConcurrentQueue<string> Requests = new ConcurrentQueue<string>();
         public static Func<string, string> Answer = request => "false";
+        /// <summary>
+        /// Sends each answer in two pieces, the second a moment after the first.
+        /// </summary>
+        public static bool Split;
         static readonly string launches = Path.Combine(Root, "launches.log");
         static Thread server;
 
@@ -49,6 +53,7 @@ namespace ContextMenuHandler.Tests
             }
             while (Requests.TryDequeue(out _)) { }
             Answer = request => "false";
+            Split = false;
             if (server == null)
             {
                 server = new Thread(Serve) { IsBackground = true };
@@ -127,8 +132,15 @@ namespace ContextMenuHandler.Tests
                 Requests.Enqueue(request);
                 var reply = Encoding.UTF8.GetBytes(Answer(request));
                 pipe.Write(BitConverter.GetBytes(reply.Length), 0, 4);
-                pipe.Write(reply, 0, reply.Length);
+                var first = Split ? reply.Length / 2 : reply.Length;
+                pipe.Write(reply, 0, first);
                 pipe.Flush();
+                if (Split)
+                {
+                    Thread.Sleep(200);
+                    pipe.Write(reply, first, reply.Length - first);
+                    pipe.Flush();
+                }
                 var next = new NamedPipeServerStream("briviTecPipe", PipeDirection.InOut, NamedPipeServerStream.MaxAllowedServerInstances);
                 pipe.Dispose();
                 pipe = next;
