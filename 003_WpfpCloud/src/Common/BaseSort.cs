@@ -38,10 +38,11 @@ namespace WpfpCloud.Common
                 return sh1.ShareName.CompareTo(sh2.ShareName);
             }
 
+            // string.Compare orders a null address, a share with no sender and no contact, first.
             if (this.direction == ListSortDirection.Descending)
-                return -sh1Email.CompareTo(sh2Email);                        
+                return -string.Compare(sh1Email, sh2Email);                        
 
-            return sh1Email.CompareTo(sh2Email);
+            return string.Compare(sh1Email, sh2Email);
         }
 
         /// <summary>
@@ -410,12 +411,10 @@ namespace WpfpCloud.Common
         {
             if (!(x is LinkModel sh1) || !(y is LinkModel sh2)) return 0;
 
-            // The difference is cast to int. When values differ by more than the int range, the
-            // cast can change the sign of the result.
             if (this.direction == ListSortDirection.Descending)
-                return -(int)(sh1.Trafic - sh2.Trafic);
+                return -sh1.Trafic.CompareTo(sh2.Trafic);
 
-            return (int)(sh1.Trafic - sh2.Trafic);
+            return sh1.Trafic.CompareTo(sh2.Trafic);
         }
     }
 

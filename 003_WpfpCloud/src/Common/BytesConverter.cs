@@ -10,8 +10,8 @@ namespace WpfpCloud.Common
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             ulong byteCount;
-            // A null value yields a StatusDataModel object rather than a string.
-            if (value == null) return new StatusDataModel();
+            // A null value, before the data has loaded, shows no size.
+            if (value == null) return "";
             if (parameter != null)
             {
                 string option = parameter.ToString();

@@ -74,7 +74,7 @@ namespace WpfpCloud.Helpers
         /// </summary>
         public async Task<MessageBoxResult> ShowWarning(string title, string info, MessageBoxButton buttons = MessageBoxButton.OK, Window owner = null)
         {
-            MessageBoxImage icon = MessageBoxImage.Information;
+            MessageBoxImage icon = MessageBoxImage.Warning;
             return await ShowMessage(buttons, icon, title, info, owner);
         }
         private async Task<MessageBoxResult> ShowMessage(MessageBoxButton buttons, MessageBoxImage icon, string title, string msg, Window owner = null)
@@ -176,7 +176,7 @@ namespace WpfpCloud.Helpers
         {
 
             // A message starting with this prefix goes to the login view instead of a dialog.
-            if (err.StartsWith("Log in failed."))
+            if (err != null && err.StartsWith("Log in failed."))
             {           
                 NotifyIconViewModel.MoveToLogin();               
                 NotifyIconViewModel.AppVM.LoginVM.Message = "Bad login token";

@@ -24,13 +24,14 @@ namespace WpfpCloud.Helpers
 
                 // A missing subkey leaves sk1 null and the exception is caught, giving "". A
                 // missing value also gives "". A non-string value fails the cast and gives "".
-                RegistryKey rk = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser,
-                    is64Bit ? RegistryView.Registry64 : RegistryView.Registry32);
+                using (RegistryKey rk = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser,
+                    is64Bit ? RegistryView.Registry64 : RegistryView.Registry32))
                 // Opening the registry key  
-                RegistryKey sk1 = rk.OpenSubKey(key);
-
-                object obj_val = (sk1.GetValue(valueName, ""));
-                return (string)obj_val;
+                using (RegistryKey sk1 = rk.OpenSubKey(key))
+                {
+                    object obj_val = (sk1.GetValue(valueName, ""));
+                    return (string)obj_val;
+                }
             }
             catch (Exception e)
             {
@@ -50,13 +51,17 @@ namespace WpfpCloud.Helpers
             // Errors are logged, not rethrown.
             try
             {
-                RegistryKey rk = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser,
-                    is64Bit ? RegistryView.Registry64 : RegistryView.Registry32);
-                if (rk != null)
+                using (RegistryKey rk = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser,
+                    is64Bit ? RegistryView.Registry64 : RegistryView.Registry32))
                 {
-                    RegistryKey sk1 = rk.OpenSubKey(keyName, true);
-                    if (sk1 != null)
-                        sk1.SetValue(valueName, value);
+                    if (rk != null)
+                    {
+                        using (RegistryKey sk1 = rk.OpenSubKey(keyName, true))
+                        {
+                            if (sk1 != null)
+                                sk1.SetValue(valueName, value);
+                        }
+                    }
                 }
             }
             catch (Exception e)

@@ -108,7 +108,7 @@ namespace WpfpCloud.ViewModels
                         continue;
                     }
 
-                    if (SyncCollection.Count(s => s.LocalFolderPath == folder) > 0)
+                    if (SyncCollection.Count(s => s.RemoteFolderPath == folder) > 0)
                         continue;
 
                     newSync.RemoteFolderPath = folder;

@@ -484,7 +484,7 @@ namespace WpfpCloud.ViewModels
                 {
                     CopyToClipBoard(link);
                 }
-                else if (!string.IsNullOrEmpty(err.ToString()))
+                else
                 {
                     var title = SettingsViewModel.GetLanguageResource("Unable to Perform Operation");
                     await MessageHelper.Instance.ShowError(title, err.ToString());

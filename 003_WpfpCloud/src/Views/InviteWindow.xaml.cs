@@ -75,6 +75,8 @@ namespace WpfpCloud.Views
 
                 if (CurrentShare != null)
                 {
+                    // Kept to be put back when the server does not take the change.
+                    var old = new[] { CurrentShare.CanCreate, CurrentShare.CanDelete, CurrentShare.CanEdit, CurrentShare.CanModify, CurrentShare.CanManage };
                     CurrentShare.CanCreate = allowManage;
                     CurrentShare.CanDelete = allowManage;
                     CurrentShare.CanEdit = allowManage;
@@ -87,11 +89,17 @@ namespace WpfpCloud.Views
 
                     string jsonString = await SyncWrapper.Instance.ModifyShare(CurrentShare, sb, 1024);
                     string err = sb.ToString();
-                    // A result above zero stops here; the grid is re-enabled on both paths.
+                    // A result above zero puts the old flags back and stops here; the grid is
+                    // re-enabled on both paths.
                     int hasError = await NotifyIconViewModel.CheckBadLoginToken(jsonString, err);
 
                     if (hasError > 0)
                     {
+                        CurrentShare.CanCreate = old[0];
+                        CurrentShare.CanDelete = old[1];
+                        CurrentShare.CanEdit = old[2];
+                        CurrentShare.CanModify = old[3];
+                        CurrentShare.CanManage = old[4];
                         this.MySharesGrid.IsEnabled = true;
                         return;
                     }
@@ -140,7 +148,9 @@ namespace WpfpCloud.Views
                     manage.IsChecked = false;
                 }
                 // Manage is hidden for non-business accounts, and for a share whose sender and
-                // recipient emails match exactly (ordinal, case-sensitive).
+                // recipient emails match exactly (ordinal, case-sensitive). The menu is shared by
+                // the rows, so it is shown again first.
+                manage.Visibility = Visibility.Visible;
                 var userData = NotifyIconViewModel.AppVM.UserCredentials;
                 if (!userData.IsBusiness)
                 {

@@ -148,8 +148,12 @@ namespace WpfpCloud.Views
 				SyncWrapper.Instance.ChangeLinkUploud(model.LinkId, 0, 1, strBuilder, 1024);
 				model.Isuploadforusers = true;
 				model.Isuploadforeveryone = false;
+				AnyUpload.Icon = null;
+				NoUpload.Icon = null;
+				UploudForSp.Icon = new System.Windows.Controls.Image { Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/briviTec;component/Resources/selected.png")), Height = 16 };
 			}
 			new LinkUploadSettingsWindow { Owner = this, DataContext = DataContext, WindowStartupLocation = WindowStartupLocation.CenterOwner }.ShowDialog();
+			NotifyIconViewModel.AppVM.SharesVM.RaiseSelectedLinkChanged();
 		}
 	}
 }

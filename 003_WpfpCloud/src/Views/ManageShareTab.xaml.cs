@@ -117,7 +117,8 @@ public partial class ManageShareTab : UserControl
         }
 
         // Manage is hidden for accounts that are not business accounts, whatever the share's
-        // current level.
+        // current level. The menu is shared by the rows, so it is shown again first.
+        btnManage.Visibility = Visibility.Visible;
         if (!NotifyIconViewModel.AppVM.UserCredentials.IsBusiness)
         {
             btnManage.Visibility = Visibility.Collapsed;
@@ -144,6 +145,8 @@ public partial class ManageShareTab : UserControl
         bool state = (mi.Name == "SetEdit" || mi.Name == "SetManage") ? true : false;
         if (CurrentShare != null)
         {
+            // Kept to be put back when the server does not take the change.
+            var old = new[] { CurrentShare.CanCreate, CurrentShare.CanDelete, CurrentShare.CanEdit, CurrentShare.CanModify, CurrentShare.CanManage };
             CurrentShare.CanCreate = state;
             CurrentShare.CanDelete = state;
             CurrentShare.CanEdit = state;
@@ -154,8 +157,15 @@ public partial class ManageShareTab : UserControl
             // The capacity passed in with the buffer sets how much error text the call may write,
             // here 1024.
             StringBuilder err = new StringBuilder(1024);
-            await NotifyIconViewModel.CheckBadLoginToken(
-                await SyncWrapper.Instance.ModifyShare(CurrentShare, err, err.Capacity), err.ToString());
+            if (await NotifyIconViewModel.CheckBadLoginToken(
+                await SyncWrapper.Instance.ModifyShare(CurrentShare, err, err.Capacity), err.ToString()) > 0)
+            {
+                CurrentShare.CanCreate = old[0];
+                CurrentShare.CanDelete = old[1];
+                CurrentShare.CanEdit = old[2];
+                CurrentShare.CanModify = old[3];
+                CurrentShare.CanManage = old[4];
+            }
         }
         this.MySharesGrid.IsEnabled = true;
 

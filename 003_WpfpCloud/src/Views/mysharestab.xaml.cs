@@ -231,11 +231,13 @@ namespace WpfpCloud.Views
             }
             if (share.CanCreate || share.CanModify || share.CanDelete)
             {
+                (contextMenu.Items[0] as MenuItem).IsChecked = false;
                 (contextMenu.Items[1] as MenuItem).IsChecked = true;
             }
             else
             {
                 (contextMenu.Items[0] as MenuItem).IsChecked = true;
+                (contextMenu.Items[1] as MenuItem).IsChecked = false;
             }
             contextMenu.IsEnabled = false;
         }
