@@ -32,8 +32,7 @@ namespace ContextMenuHandler
                 {
                     // defaultValue also applies when the key exists but the value does not; a
                     // non-string value makes the cast throw.
-                    string value = keyProgram == null ? defaultValue : (string)keyProgram.GetValue(valueName, defaultValue);
-                    return value;
+                    return keyProgram == null ? defaultValue : (string)keyProgram.GetValue(valueName, defaultValue);
                 }
             }
             catch (Exception ex)

@@ -98,7 +98,7 @@ namespace ContextMenuHandler
                 if (briviTecSelectedCount == 1)
                 {
                     var item = SelectedItemPaths.FirstOrDefault();
-                    // The returned path always ends in '|', so stringDate below carries a trailing
+                    // The returned path always ends in '|', so remotePath below carries a trailing
                     // '|' that the client side receives as part of the path.
                     var syncItem = NormalizeRemotePath(item, syncDrive);
 
@@ -112,7 +112,7 @@ namespace ContextMenuHandler
                     // Drops the first two characters, the drive letter and colon, and turns
                     // backslashes into forward slashes. Example: "X:\Docs\a.txt|" becomes
                     // "/Docs/a.txt|".
-                    var stringDate = syncItem.Substring(2).Replace("\\", "/").Replace("//", "/");
+                    var remotePath = syncItem.Substring(2).Replace("\\", "/").Replace("//", "/");
 
                     // A single file outside crypto folders gets only Share and, for extensions the
                     // client can edit, Edit document; the folder branches below are skipped.
@@ -121,11 +121,11 @@ namespace ContextMenuHandler
                         ToolStripMenuItem shareMenuItem = new ToolStripMenuItem { Text = strings.Share };
                         shareMenuItem.Image = Properties.Resources.def16;
 
-                        AddGenerateDownloadLink(shareMenuItem, stringDate);
+                        AddGenerateDownloadLink(shareMenuItem, remotePath);
 
-                        if (CheckDocumentExtention(stringDate))
+                        if (CheckDocumentExtention(remotePath))
                         {
-                            AddEditDocument(menu, stringDate);
+                            AddEditDocument(menu, remotePath);
                         }
 
                         menu.Items.Add(shareMenuItem);
@@ -135,52 +135,52 @@ namespace ContextMenuHandler
                     // The reply is matched exactly against "null", "Locked", "Unlocked",
                     // "UnlockedV2" and "false". A timeout or pipe failure gives "", which matches
                     // none of them and falls through to the offline access check.
-                    string isCryptoFolder = GetIsCryptoFolder(stringDate);
+                    string cryptoState = GetIsCryptoFolder(remotePath);
 
                     // "null" means the client has no state for this item, so the menu is left
                     // empty.
-                    if (isCryptoFolder.CompareTo("null") == 0)
+                    if (cryptoState.CompareTo("null") == 0)
                     {
                         return menu;
                     }
-                    if (isCryptoFolder.CompareTo("Locked") == 0)
+                    if (cryptoState.CompareTo("Locked") == 0)
                     {
                         AddUnlockCrypto(menu);
                         return menu;
                     }
-                    if (isCryptoFolder.CompareTo("Unlocked") == 0)
+                    if (cryptoState.CompareTo("Unlocked") == 0)
                     {
                         AddLockCrypto(menu);
                         return menu;
                     }
 
-                    if (isCryptoFolder.CompareTo("UnlockedV2") == 0)
+                    if (cryptoState.CompareTo("UnlockedV2") == 0)
                     {
                         // UnlockedV2 folders also get a Share entry that sends this folder to the
                         // client.
-                        AddLockCryptoV2(menu, stringDate);
+                        AddLockCryptoV2(menu, remotePath);
                         return menu;
                     }
 
-                    if (isCryptoFolder.CompareTo("false") == 0)
+                    if (cryptoState.CompareTo("false") == 0)
                     {
 
                         ToolStripMenuItem shareMenuItem = new ToolStripMenuItem { Text = strings.Share };
                         shareMenuItem.Image = Properties.Resources.def16;
 
-                        AddGenerateDownloadLink(shareMenuItem, stringDate);
+                        AddGenerateDownloadLink(shareMenuItem, remotePath);
                         AddInviteToFolderItem(shareMenuItem, syncDrive);
                         menu.Items.Add(shareMenuItem);
 
-                        AddGenerateUploadLink(menu, stringDate);
+                        AddGenerateUploadLink(menu, remotePath);
 
                     }
 
                     var remoteFolders = RegistryHelper.ReadRegistryCurrentUser("Software\\briviTec\\AppPFolders", "RemoteFolders");
 
-                    // Because stringDate ends in '|' and split entries never do, each entry is
+                    // Because remotePath ends in '|' and split entries never do, each entry is
                     // compared with that suffix added.
-                    if (remoteFolders.Split(delimeter, StringSplitOptions.RemoveEmptyEntries).Any(p => p + "|" == stringDate))
+                    if (remoteFolders.Split(delimeter, StringSplitOptions.RemoveEmptyEntries).Any(p => p + "|" == remotePath))
                     {
                         AddRemoveSync(menu, syncDrive);
                     }
@@ -224,10 +224,10 @@ namespace ContextMenuHandler
                 }
 
                 var remSyncCount = 0;
-                var remoteFolders1 = RegistryHelper.ReadRegistryCurrentUser("Software\\briviTec\\AppPFolders", "RemoteFolders");
+                var remoteFoldersValue = RegistryHelper.ReadRegistryCurrentUser("Software\\briviTec\\AppPFolders", "RemoteFolders");
 
                 {
-                    var remoteFolders = remoteFolders1.Split(delimeter, StringSplitOptions.RemoveEmptyEntries);
+                    var remoteFolders = remoteFoldersValue.Split(delimeter, StringSplitOptions.RemoveEmptyEntries);
                     StringBuilder selectedItemPaths = new StringBuilder();
                     StringBuilder selectedLocalItemPaths = new StringBuilder();
 
@@ -455,48 +455,48 @@ namespace ContextMenuHandler
 
         private void AddOfflineAccess(ContextMenuStrip menu, string syncDrive)
         {
-            ToolStripMenuItem createFolderItem = new ToolStripMenuItem
+            ToolStripMenuItem offlineAccessItem = new ToolStripMenuItem
             {
                 Text = strings.Offline_Access
             };
-            createFolderItem.Image = Properties.Resources.def16;
-            createFolderItem.Click += (sender, args) => { AddRemoteFolderToSync(syncDrive); };
+            offlineAccessItem.Image = Properties.Resources.def16;
+            offlineAccessItem.Click += (sender, args) => { AddRemoteFolderToSync(syncDrive); };
 
-            menu.Items.Add(createFolderItem);
+            menu.Items.Add(offlineAccessItem);
         }
 
         private void AddEditDocument(ContextMenuStrip menu, string filename)
         {
-            ToolStripMenuItem createDocListFile = new ToolStripMenuItem
+            ToolStripMenuItem editDocumentItem = new ToolStripMenuItem
             {
                 Text = strings.Edit_document
             };
-            createDocListFile.Image = Properties.Resources.def16;
-            createDocListFile.Click += (sender, args) => { SendEditDoc(filename); };
-            menu.Items.Add(createDocListFile);
+            editDocumentItem.Image = Properties.Resources.def16;
+            editDocumentItem.Click += (sender, args) => { SendEditDoc(filename); };
+            menu.Items.Add(editDocumentItem);
         }
         private void AddRemoveSync(ContextMenuStrip menu, string syncDrive)
         {
-            ToolStripMenuItem createFolderItem = new ToolStripMenuItem
+            ToolStripMenuItem removeOfflineAccessItem = new ToolStripMenuItem
             {
                 Text = strings.Remove_Offline_Access
             };
-            createFolderItem.Image = Properties.Resources.def16;
-            createFolderItem.Click += (sender, args) => { removeRemote_Click(syncDrive); };
+            removeOfflineAccessItem.Image = Properties.Resources.def16;
+            removeOfflineAccessItem.Click += (sender, args) => { removeRemote_Click(syncDrive); };
 
-            menu.Items.Add(createFolderItem);
+            menu.Items.Add(removeOfflineAccessItem);
         }
 
         private void AddInviteToFolderItem(ToolStripMenuItem shareMenuItem, string syncDrive)
         {
-            ToolStripMenuItem createFolderItem = new ToolStripMenuItem
+            ToolStripMenuItem inviteToFolderItem = new ToolStripMenuItem
             {
                 Text = strings.Invite_to_Folder
             };
-            createFolderItem.Image = Properties.Resources.invite_to_folder;
-            createFolderItem.Click += (sender, args) => { AddShare(syncDrive); };
+            inviteToFolderItem.Image = Properties.Resources.invite_to_folder;
+            inviteToFolderItem.Click += (sender, args) => { AddShare(syncDrive); };
 
-            shareMenuItem.DropDownItems.Add(createFolderItem);
+            shareMenuItem.DropDownItems.Add(inviteToFolderItem);
 
 
         }
@@ -550,8 +550,7 @@ namespace ContextMenuHandler
             {
                 if (item.Length >= 3)
                 {
-                    var stringDate = item.Substring(2).Replace("\\", "/").Replace("//", "/"); ;
-                    sb.Append(stringDate);
+                    sb.Append(item.Substring(2).Replace("\\", "/").Replace("//", "/"));
                 }
             }
             return sb.ToString();
@@ -577,24 +576,24 @@ namespace ContextMenuHandler
 
         private void AddLockCrypto(ContextMenuStrip menu)
         {
-            ToolStripMenuItem createFolderItem = new ToolStripMenuItem
+            ToolStripMenuItem lockCryptoItem = new ToolStripMenuItem
             {
                 Text = strings.Lock_Crypto
             };
-            createFolderItem.Image = Properties.Resources.def16;
-            createFolderItem.Click += (sender, arg) => { SendLockCrypto(); };
-            menu.Items.Add(createFolderItem);
+            lockCryptoItem.Image = Properties.Resources.def16;
+            lockCryptoItem.Click += (sender, arg) => { SendLockCrypto(); };
+            menu.Items.Add(lockCryptoItem);
         }
 
         private void AddLockCryptoV2(ContextMenuStrip menu, string folder)
         {
-            ToolStripMenuItem createFolderItem = new ToolStripMenuItem
+            ToolStripMenuItem lockCryptoItem = new ToolStripMenuItem
             {
                 Text = strings.Lock_Crypto
             };
-            createFolderItem.Image = Properties.Resources.def16;
-            createFolderItem.Click += (sender, arg) => { SendLockCrypto(); };
-            menu.Items.Add(createFolderItem);
+            lockCryptoItem.Image = Properties.Resources.def16;
+            lockCryptoItem.Click += (sender, arg) => { SendLockCrypto(); };
+            menu.Items.Add(lockCryptoItem);
 
             ToolStripMenuItem shareFolderItem = new ToolStripMenuItem
             {
@@ -607,13 +606,13 @@ namespace ContextMenuHandler
 
         private void AddUnlockCrypto(ContextMenuStrip menu)
         {
-            ToolStripMenuItem createFolderItem = new ToolStripMenuItem
+            ToolStripMenuItem unlockCryptoItem = new ToolStripMenuItem
             {
                 Text = strings.Unlock_Crypto
             };
-            createFolderItem.Image = Properties.Resources.def16;
-            createFolderItem.Click += (sender, arg) => { SendUnlockCrypto(); };
-            menu.Items.Add(createFolderItem);
+            unlockCryptoItem.Image = Properties.Resources.def16;
+            unlockCryptoItem.Click += (sender, arg) => { SendUnlockCrypto(); };
+            menu.Items.Add(unlockCryptoItem);
         }
 
         /// <summary>
@@ -727,14 +726,14 @@ namespace ContextMenuHandler
         }
         private void AddUploadMenuItem(ContextMenuStrip menu)
         {
-            ToolStripMenuItem copyItem = new ToolStripMenuItem
+            ToolStripMenuItem uploadItem = new ToolStripMenuItem
             {
                 Text = strings.Upload_to_briviTec
             };
 
-            copyItem.Image = Properties.Resources.def16;
-            copyItem.Click += (sender, args) => { SendUploadTopCloud(); };
-            menu.Items.Add(copyItem);
+            uploadItem.Image = Properties.Resources.def16;
+            uploadItem.Click += (sender, args) => { SendUploadTopCloud(); };
+            menu.Items.Add(uploadItem);
         }
 
         private void SendUploadTopCloud()

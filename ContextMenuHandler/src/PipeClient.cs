@@ -37,16 +37,13 @@ namespace ContextMenuHandler
                     // it is whole or the pipe ends.
                     for (int read = 0, n = 1; read < 4 && n > 0; read += n)
                         n = pipeClient.Read(bytes, read, 4 - read);
-                    var numBytesLength = BitConverter.ToInt32(bytes, 0);
-                    var numBytes = new byte[numBytesLength];
-                    for (int read = 0, n = 1; read < numBytesLength && n > 0; read += n)
-                        n = pipeClient.Read(numBytes, read, numBytesLength - read);
+                    var replyLength = BitConverter.ToInt32(bytes, 0);
+                    var replyBytes = new byte[replyLength];
+                    for (int read = 0, n = 1; read < replyLength && n > 0; read += n)
+                        n = pipeClient.Read(replyBytes, read, replyLength - read);
 
-                    var uniBytes = Encoding.Convert(Encoding.UTF8, Encoding.Unicode, numBytes);
-                    var resultStr = Encoding.Unicode.GetString(uniBytes, 0, uniBytes.Length);
-
-
-                    return resultStr;
+                    var uniBytes = Encoding.Convert(Encoding.UTF8, Encoding.Unicode, replyBytes);
+                    return Encoding.Unicode.GetString(uniBytes, 0, uniBytes.Length);
                 }
             }
             catch (TimeoutException)
@@ -56,7 +53,7 @@ namespace ContextMenuHandler
         }
 
         /// <summary>
-        /// Nothing in the shown code calls this callback.
+        /// Nothing in the project calls this callback.
         /// </summary>
         private void AsyncSend(IAsyncResult iar)
         {
