@@ -7,7 +7,7 @@ using static ContextMenuHandler.Tests.Shell;
 namespace ContextMenuHandler.Tests
 {
     /// <summary>
-    /// Part 003 publishes its syncs where part 002 reads them.
+    /// The WPF client publishes its syncs where the context-menu extension reads them.
     /// </summary>
     public class ClientPublishesTests
     {
