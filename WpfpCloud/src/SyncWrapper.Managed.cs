@@ -604,7 +604,6 @@ namespace WpfpCloud
             return Task.Run(() => psynclib_wait_auth_token(requestId));
         }
 
-        // --- 6 ---
         private static DateTime FromUnixTime(ulong seconds)
         {
             return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(seconds).ToLocalTime();
@@ -802,7 +801,6 @@ namespace WpfpCloud
             return Task.Run(() => psynclib_mark_notificaitons_read(notificationId));
         }
 
-        // --- join: login, account, TFA ---
         public Task SetUserPass(string email, string password, bool save)
         {
             return Task.Run(() => psynclib_set_user_pass(email, password, save ? 1 : 0));
@@ -910,7 +908,6 @@ namespace WpfpCloud
             return Task.Run(() => psynclib_crypto_start(ToUtf8(password)));
         }
 
-        // --- join: crypto ---
         public Task<int> CryptoSetup(string password, string hint)
         {
             return Task.Run(() => psynclib_crypto_setup(ToUtf8(password), ToUtf8(hint)));
@@ -950,7 +947,6 @@ namespace WpfpCloud
             });
         }
 
-        // --- 5 ---
         public bool GetBoolValue(string name)
         {
             return psynclib_get_bool_value(name) != 0;
@@ -1019,7 +1015,6 @@ namespace WpfpCloud
             return Task.Run(() => psynclib_screenshot_public_link(0, 0, path, link, err, len));
         }
 
-        // --- join: sync, upload, settings, errors ---
         public Task<int> SetIntSettings(string name, long value)
         {
             return Task.Run(() => psynclib_set_int_setting(name, value));
@@ -1052,7 +1047,6 @@ namespace WpfpCloud
             return Task.Run(() => psynclib_delete_backup(backUpId, err));
         }
 
-        // --- join: shares and links ---
         private static uint SharePermissions(ShareDataModel share)
         {
             return (share.CanCreate ? 1u : 0) | (share.CanModify ? 2u : 0) | (share.CanDelete ? 4u : 0) | (share.CanManage ? 8u : 0);
