@@ -229,12 +229,12 @@ namespace WpfpCloud.Common
 
             // The order follows the numeric values of ShareRights, and ties are broken by share
             // name.
-            int sh = (int)rights1 - (int)rights2;
+            int difference = (int)rights1 - (int)rights2;
 
             if (this.direction == ListSortDirection.Descending)
-                return -sh;
+                return -difference;
 
-            return sh;
+            return difference;
         }
     }
 
@@ -262,12 +262,12 @@ namespace WpfpCloud.Common
                 return sh1.ShareName.CompareTo(sh2.ShareName);
             }
 
-            int sh = (int)rights1 - (int)rights2;
+            int difference = (int)rights1 - (int)rights2;
 
             if (this.direction == ListSortDirection.Descending)
-                return -sh;
+                return -difference;
 
-            return sh;                
+            return difference;                
         }
     }
 
@@ -284,13 +284,12 @@ namespace WpfpCloud.Common
             string baseUri = "pack://application:,,,/briviTec;component/Resources/24x24/";
             if (value == null) return baseUri + "unknown.png";
 
-            byte intOut;
+            byte iconType;
             // The value is parsed from its string form, so both numeric values and digit strings
             // are accepted.
-            bool isNum = Byte.TryParse(value.ToString(), out intOut);
-            if (isNum)
+            if (Byte.TryParse(value.ToString(), out iconType))
             {
-                switch (intOut)
+                switch (iconType)
                 {
                     case (byte)IconType.Unknown: return baseUri + "unknown.png";
                     case (byte)IconType.Image: return baseUri + "image.png";
@@ -713,17 +712,17 @@ namespace WpfpCloud.Common
 
             int maxLength;
 
-            LibErrorModel obj = value as LibErrorModel;
+            LibErrorModel error = value as LibErrorModel;
 
-            if (obj == null) return "";
+            if (error == null) return "";
 
             if (Int32.TryParse(parameter.ToString(), out maxLength))
             {
                 // A Type of 1, or a path that already contains the file name, is shortened as is.
                 // Otherwise the file name is appended with a backslash before shortening.
-                if (obj.Type == 1 || obj.Path.Contains(obj.FileName)) return ShortenPath(obj.Path, maxLength);
+                if (error.Type == 1 || error.Path.Contains(error.FileName)) return ShortenPath(error.Path, maxLength);
 
-                return ShortenPath(obj.Path + @"\" + obj.FileName, maxLength);
+                return ShortenPath(error.Path + @"\" + error.FileName, maxLength);
             }
             return "";
         }
@@ -758,8 +757,8 @@ namespace WpfpCloud.Common
             var isEven = true;
             string pathFirst = "";
             string pathLast = "";
-            int toothreeIndex = 0;
-            int totwoIndex = 0;
+            int frontIndex = 0;
+            int backIndex = 0;
 
             // The path is split into tokens and rebuilt from both ends, alternating: one token is
             // added to the front, then one to the back, until the next token would push the length
@@ -773,20 +772,20 @@ namespace WpfpCloud.Common
                 // a non-empty one is added.
                 if (isEven)
                 {
-                    string currentToken = pathToken[toothreeIndex] + sep;
+                    string currentToken = pathToken[frontIndex] + sep;
                     if ((pathFirst.Length + pathLast.Length + currentToken.Length + ellipsisLength) > maxLength)
                         break;
                     pathFirst += currentToken;
                     if (currentToken != sep)
                         isEven = false;
-                    toothreeIndex++;
+                    frontIndex++;
                 }
                 else
                 {
                     // This counts back from the last token. The loop can stop early, so the front
                     // and back indexes never pass each other while the path is too long to return
                     // whole.
-                    int index = pathToken.Length - totwoIndex - 1;
+                    int index = pathToken.Length - backIndex - 1;
                     string currentToken = sep + pathToken[index];
                     if ((pathFirst.Length + pathLast.Length + currentToken.Length + ellipsisLength) > maxLength)
                         break;
@@ -794,7 +793,7 @@ namespace WpfpCloud.Common
 
                     if (currentToken != sep)
                         isEven = true;
-                    totwoIndex++;
+                    backIndex++;
                 }
             }
             // No back token fit, for example when the path has no separator or its last part is

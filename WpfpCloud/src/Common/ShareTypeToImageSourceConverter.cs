@@ -18,9 +18,7 @@ namespace WpfpCloud.Common
             MySharesTypeEnum result;
             // Parses the value's text form, so both enum values and their names as strings are
             // accepted; anything else falls through to the unknown icon.
-            var isEnum = Enum.TryParse(value.ToString(), out result);
-
-            if (isEnum)
+            if (Enum.TryParse(value.ToString(), out result))
             {
                 switch (result)
                 {

@@ -57,10 +57,10 @@ namespace WpfpCloud.Common
         /// </summary>
         private static String CalcTimeLeft(ulong statusTime)
         {
-            ulong time = (ulong)statusTime;
-            ulong s = (ulong)time % 60;
-            ulong m = (ulong)time/60;
-            ulong h = (ulong)m / 60;
+            ulong time = statusTime;
+            ulong s = time % 60;
+            ulong m = time/60;
+            ulong h = m / 60;
             m = m % 60;
             if(h > 0)
                 return String.Format("{0}h {1}m {2}s", h, m, s);

@@ -14,7 +14,7 @@ namespace WpfpCloud.Common
         {
             // The value must be non-null with text that parses as ulong, or this throws.
             ulong statusTime = UInt64.Parse(value.ToString());
-            ulong time = (ulong)statusTime;
+            ulong time = statusTime;
             ulong s = time % 60;
             ulong m = time / 60;
             ulong h = m / 60;

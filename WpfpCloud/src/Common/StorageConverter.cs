@@ -19,8 +19,7 @@ namespace WpfpCloud.Common
                 StringBuilder text = new StringBuilder(256);
                 if (user != null && (user.Quota != 0))
                 {
-                    decimal usedSpace = user.UsedQuota;
-                    BytesFormat(text, usedSpace);
+                    BytesFormat(text, user.UsedQuota);
                     text.Append(" of ");
                     // When FreeQuota exceeds Quota, FreeQuota is shown as the total instead of
                     // Quota.

@@ -55,7 +55,7 @@ namespace WpfpCloud.Common
                 // Choosing the tab whose parameter is 7 refreshes shared links.
                 if (parameter.ToString() == "7")
                 {
-                    NewMethod();
+                    RefreshSharedLinks();
                 }
 
                 return parameter;
@@ -69,7 +69,7 @@ namespace WpfpCloud.Common
         /// async void: the work runs unawaited after ConvertBack returns, and an exception here is
         /// not seen by the binding.
         /// </summary>
-        private static async void NewMethod()
+        private static async void RefreshSharedLinks()
         {
             await SyncWrapper.Instance.RefreshLinks();
             NotifyIconViewModel.AppVM.SharesVM.LoadLinks();

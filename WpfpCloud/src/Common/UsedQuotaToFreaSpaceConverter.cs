@@ -16,8 +16,7 @@ namespace WpfpCloud.Common
             if (myUserArgs == null) return "";
 
             // Only the used quota is shown, despite the class name.
-            ulong usedQuota = myUserArgs.UsedQuota;
-            return BytesToString(usedQuota);
+            return BytesToString(myUserArgs.UsedQuota);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -68,22 +68,22 @@ namespace WpfpCloud.Common
                             List<string> myTeams = NotifyIconViewModel.AppVM.SharesVM.MyTeams;
                             if (myTeams != null && myTeams.Count > 0)
                             {
-                                List<ShareDataModel> helpList = new List<ShareDataModel>();
+                                List<ShareDataModel> teamShares = new List<ShareDataModel>();
                                 if (from == "from")
                                 {
-                                    helpList = share.Shares.Where(s => !string.IsNullOrWhiteSpace(s.ToEmail) && myTeams.Any(mt => s.ToEmail.Equals(mt, StringComparison.Ordinal))).ToList();
+                                    teamShares = share.Shares.Where(s => !string.IsNullOrWhiteSpace(s.ToEmail) && myTeams.Any(mt => s.ToEmail.Equals(mt, StringComparison.Ordinal))).ToList();
                                 }
                                 else
                                 {
-                                    helpList = share.Shares.Where(s => !string.IsNullOrWhiteSpace(s.FromEmail) && myTeams.Any(mt => s.FromEmail.Equals(mt, StringComparison.Ordinal))).ToList();
+                                    teamShares = share.Shares.Where(s => !string.IsNullOrWhiteSpace(s.FromEmail) && myTeams.Any(mt => s.FromEmail.Equals(mt, StringComparison.Ordinal))).ToList();
                                 }
 
-                                if (helpList != null && helpList.Count > 0)
+                                if (teamShares != null && teamShares.Count > 0)
                                 {
-                                    userInfo = helpList.FirstOrDefault(s => s.CanManage);
+                                    userInfo = teamShares.FirstOrDefault(s => s.CanManage);
                                     if (userInfo == null)
                                     {
-                                        userInfo = helpList.FirstOrDefault();
+                                        userInfo = teamShares.FirstOrDefault();
                                     }
                                 }
                             }

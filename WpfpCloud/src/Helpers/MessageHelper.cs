@@ -131,7 +131,7 @@ namespace WpfpCloud.Helpers
 
             }, DispatcherPriority.Send);
             await op;
-            return (MessageBoxResult)op.Result;
+            return op.Result;
         }
         /// <summary>
         /// Shows dummy window if there is no active window
@@ -185,9 +185,9 @@ namespace WpfpCloud.Helpers
 
             // The resource key is "e" plus the code, e.g. res -5 looks up "e-5". A localized text
             // wins over the server's text.
-            string errorCode = SettingsViewModel.GetLanguageResource("e" + res);
+            string localizedError = SettingsViewModel.GetLanguageResource("e" + res);
             string captionError = SettingsViewModel.GetLanguageResource("Error");
-            if (string.IsNullOrEmpty(errorCode))
+            if (string.IsNullOrEmpty(localizedError))
             {
                 // Falls back to a connection message for a negative code with no text, then to the
                 // code alone, then to the raw text.
@@ -209,7 +209,7 @@ namespace WpfpCloud.Helpers
             }
             else
             {
-                ShowError(captionError, errorCode);
+                ShowError(captionError, localizedError);
             }
 
         }
@@ -223,19 +223,19 @@ namespace WpfpCloud.Helpers
             TaskDialog dialog = new TaskDialog();
             dialog.WindowTitle = title;
             dialog.MainInstruction = text;
-            string sb = confirmBtnCaption;
-            if (string.IsNullOrEmpty(sb))
+            string confirmCaption = confirmBtnCaption;
+            if (string.IsNullOrEmpty(confirmCaption))
             {
-                sb = "OK";
+                confirmCaption = "OK";
             }
-            string sc = cancelcBtnCaption;
-            if (string.IsNullOrEmpty(sc))
+            string cancelCaption = cancelcBtnCaption;
+            if (string.IsNullOrEmpty(cancelCaption))
             {
-                sc = "Cancel";
+                cancelCaption = "Cancel";
             }
-            TaskDialogButton rmlButton = new TaskDialogButton(sb);
-            TaskDialogButton cancelButton = new TaskDialogButton(sc);
-            dialog.Buttons.Add(rmlButton);
+            TaskDialogButton confirmButton = new TaskDialogButton(confirmCaption);
+            TaskDialogButton cancelButton = new TaskDialogButton(cancelCaption);
+            dialog.Buttons.Add(confirmButton);
             dialog.Buttons.Add(cancelButton);
             dialog.MainIcon = TaskDialogIcon.Warning;
             Window owner = Application.Current.MainWindow;
@@ -251,7 +251,7 @@ namespace WpfpCloud.Helpers
             {
                 NotifyIconViewModel.log.Error("ActivateDebugCommand Owner==null");
             }
-            if (dialog.ShowDialog(owner) == rmlButton)
+            if (dialog.ShowDialog(owner) == confirmButton)
             {               
        
                 return true;

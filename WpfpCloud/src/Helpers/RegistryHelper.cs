@@ -22,15 +22,14 @@ namespace WpfpCloud.Helpers
             try
             {
 
-                // A missing subkey leaves sk1 null and the exception is caught, giving "". A
+                // A missing subkey leaves subKey null and the exception is caught, giving "". A
                 // missing value also gives "". A non-string value fails the cast and gives "".
                 using (RegistryKey rk = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser,
                     is64Bit ? RegistryView.Registry64 : RegistryView.Registry32))
                 // Opening the registry key  
-                using (RegistryKey sk1 = rk.OpenSubKey(key))
+                using (RegistryKey subKey = rk.OpenSubKey(key))
                 {
-                    object obj_val = (sk1.GetValue(valueName, ""));
-                    return (string)obj_val;
+                    return (string)subKey.GetValue(valueName, "");
                 }
             }
             catch (Exception e)
@@ -56,10 +55,10 @@ namespace WpfpCloud.Helpers
                 {
                     if (rk != null)
                     {
-                        using (RegistryKey sk1 = rk.OpenSubKey(keyName, true))
+                        using (RegistryKey subKey = rk.OpenSubKey(keyName, true))
                         {
-                            if (sk1 != null)
-                                sk1.SetValue(valueName, value);
+                            if (subKey != null)
+                                subKey.SetValue(valueName, value);
                         }
                     }
                 }

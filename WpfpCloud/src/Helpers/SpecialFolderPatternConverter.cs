@@ -11,8 +11,7 @@ namespace WpfpCloud.Helpers
         /// </summary>
         protected override void Convert(TextWriter writer, object state)
         {
-            Environment.SpecialFolder sf = Environment.SpecialFolder.LocalApplicationData;
-            writer.Write(Environment.GetFolderPath(sf));
+            writer.Write(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
         }
     }
 }
