@@ -116,9 +116,8 @@ namespace WpfpCloud.ViewModels
                     // Substring(1) drops the leading separator; a path starting with "\" counts as
                     // rooted, and Path.Combine would then discard the Documents folder. Example:
                     // "/Photos/2020" becomes "Photos\2020", giving "<Documents>\Photos\2020".
-                    string pur = newSync.RemoteFolderPath.Replace("/", "\\").Substring(1);
-                    string path = System.IO.Path.Combine(syncFolderLocalPath, pur);
-                    newSync.LocalFolderPath = path;
+                    string relativePath = newSync.RemoteFolderPath.Replace("/", "\\").Substring(1);
+                    newSync.LocalFolderPath = System.IO.Path.Combine(syncFolderLocalPath, relativePath);
                     newSync.LocalFolderName = SyncWrapper.Instance.GetFolderName(newSync.LocalFolderPath, "\\");
                     newSync.RemoteFolderName = newSync.LocalFolderName;
                     newSync.Mode = SyncMode.TwoWay;
@@ -544,25 +543,25 @@ namespace WpfpCloud.ViewModels
 
                 if (treeView != null)
                 {
-                    Folder? n;
+                    Folder? parentFolder;
                     if (treeView.SelectedItem != null && treeView.SelectedItem is Folder)
                     {
-                        n = treeView.SelectedItem as Folder;
+                        parentFolder = treeView.SelectedItem as Folder;
                     }
                     else
                     {
                         // With nothing selected, the new folder was created under the root, which
                         // is the first and only top-level item.
-                        n = treeView.Items.GetItemAt(0) as Folder;
+                        parentFolder = treeView.Items.GetItemAt(0) as Folder;
                     }
 
-                    if (n != null)
+                    if (parentFolder != null)
                     {
                         // Children are reloaded so the new folder appears, then it is selected by
                         // matching its full path.
-                        await n.LoadChildren();
-                        n.IsExpanded = true;
-                        Folder? created = n.Children.FirstOrDefault(f => f.FullPath == NewSync.RemoteFolderPath);
+                        await parentFolder.LoadChildren();
+                        parentFolder.IsExpanded = true;
+                        Folder? created = parentFolder.Children.FirstOrDefault(f => f.FullPath == NewSync.RemoteFolderPath);
                         if (created != null && !string.IsNullOrEmpty(created.FullPath))
                         {
                             created.IsSelected = true;
@@ -631,8 +630,7 @@ namespace WpfpCloud.ViewModels
                 {
                     // Using Count as the id keeps ids contiguous from 0; nothing here removes
                     // single entries, only Clear.
-                    uint count = (uint)SyncCollection.Count();
-                    NewSync.SyncId = count;
+                    NewSync.SyncId = (uint)SyncCollection.Count();
                     NewSync.IsSelected = true;
                     SyncCollection.Add(NewSync);
                 }

@@ -277,7 +277,7 @@ namespace WpfpCloud.ViewModels
             if (NewLink.Code.Length > 1) //preview link only
             {
                 //already created link
-                CopyToClipBoard2(NewLink);
+                CopyDownloadLinkToClipBoard(NewLink);
                 CloseLinkWindow(parameter, LinkWindowEnum.DOWNLOAD);
 
                 SyncWrapper.Instance.LinkTutorial(NewLink);
@@ -316,7 +316,7 @@ namespace WpfpCloud.ViewModels
 
             if (link != null)
             {
-                CopyToClipBoard2(link);
+                CopyDownloadLinkToClipBoard(link);
                 CloseLinkWindow(parameter, LinkWindowEnum.DOWNLOAD);
 
                 SyncWrapper.Instance.LinkTutorial(link);
@@ -377,13 +377,13 @@ namespace WpfpCloud.ViewModels
             LinkModel link;
             if (NewLink.Paths.Count > 1)
             {
-                var com = "";
+                var comment = "";
                 // Here the tree link gets an empty comment as a zero-length byte array, whereas
                 // the dialog path passes null.
-                link = await SyncWrapper.Instance.CreatePublicLinkTree(NewLink.name, Encoding.UTF8.GetBytes(com), NewLink.utf8Path, err, 1024);
+                link = await SyncWrapper.Instance.CreatePublicLinkTree(NewLink.name, Encoding.UTF8.GetBytes(comment), NewLink.utf8Path, err, 1024);
                 if (link != null)
                 {
-                    CopyToClipBoard2(link);
+                    CopyDownloadLinkToClipBoard(link);
                     SyncWrapper.Instance.LinkTutorial(link);
                 }
                 else
@@ -420,7 +420,7 @@ namespace WpfpCloud.ViewModels
                 }
                 if (link != null)
                 {
-                    CopyToClipBoard2(link);
+                    CopyDownloadLinkToClipBoard(link);
                     SyncWrapper.Instance.LinkTutorial(link);
                 }
                 else
@@ -585,7 +585,7 @@ namespace WpfpCloud.ViewModels
         {
             // This sets HasError to true first, so Generate stays disabled until the dialog clears
             // the error.
-            var ownedWindow = PrepareCurrentWindow();
+            var currentWindow = PrepareCurrentWindow();
 
             var appWindows = Application.Current.Windows;
             Window openWindow = null;
@@ -606,7 +606,7 @@ namespace WpfpCloud.ViewModels
                 if(type == LinkWindowEnum.PREVIEW)
                 {
                     openWindow = new PreviewDownloadLinkWindow();
-                    ShowOwnedWindow(ownedWindow, openWindow);
+                    ShowOwnedWindow(currentWindow, openWindow);
                 }
                 else if (type == LinkWindowEnum.DOWNLOAD)
                 {
@@ -615,18 +615,18 @@ namespace WpfpCloud.ViewModels
                     if (NewLink.Paths.Count > 1)
                     {
                         openWindow = new GenerateDownloadLinkWindow();
-                        ShowOwnedWindow(ownedWindow, openWindow);
+                        ShowOwnedWindow(currentWindow, openWindow);
                     }
                     else if (NewLink.Code.Length > 0)
                     {
-                        CopyToClipBoard2(NewLink);
+                        CopyDownloadLinkToClipBoard(NewLink);
                         SyncWrapper.Instance.LinkTutorial(NewLink);
                     }
                 }
                 else if (type == LinkWindowEnum.UPLOAD)
                 {
                     openWindow = new GenerateUploadLinkWindow();
-                    ShowOwnedWindow(ownedWindow, openWindow);
+                    ShowOwnedWindow(currentWindow, openWindow);
                 }
             }
         }
@@ -791,7 +791,7 @@ namespace WpfpCloud.ViewModels
         /// This is a variant for download links. It always uses the "created and copied" text, and
         /// its balloon type is OpenLinkSettings, whose title offers to open the link settings.
         /// </summary>
-        public static void CopyToClipBoard2(LinkModel link)
+        public static void CopyDownloadLinkToClipBoard(LinkModel link)
         {
             if (link != null)
             {

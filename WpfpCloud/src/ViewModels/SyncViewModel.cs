@@ -256,28 +256,28 @@ namespace WpfpCloud.ViewModels
         public async void HandleAddSyncSaveCommand(object parameter)
         {
             string text = string.Empty;
-            string txt_remote = string.Empty;
+            string title = string.Empty;
             if (String.IsNullOrEmpty(NewSync.LocalFolderPath))
             {
-                txt_remote = SettingsViewModel.GetLanguageResource("Local Folder Path");
+                title = SettingsViewModel.GetLanguageResource("Local Folder Path");
                 text = SettingsViewModel.GetLanguageResource("Local folder path should not be empty");
-                await MessageHelper.Instance.ShowInfo(txt_remote, text, null, MessageBoxButton.OK);
+                await MessageHelper.Instance.ShowInfo(title, text, null, MessageBoxButton.OK);
                 return;
             }
             if (String.IsNullOrEmpty(NewSync.RemoteFolderPath))
             {
-                txt_remote = SettingsViewModel.GetLanguageResource("Remote Folder Path");
+                title = SettingsViewModel.GetLanguageResource("Remote Folder Path");
                 text = SettingsViewModel.GetLanguageResource("Remote folder path should not be empty");
-                await MessageHelper.Instance.ShowInfo(txt_remote, text, null, MessageBoxButton.OK);
+                await MessageHelper.Instance.ShowInfo(title, text, null, MessageBoxButton.OK);
                 return;
             }
             // A local path that starts with a backslash, such as a UNC path "\\server\share", is
             // refused.
             if (NewSync.LocalFolderPath.StartsWith(@"\"))
             {
-                txt_remote = SettingsViewModel.GetLanguageResource("Local Folder Path");
+                title = SettingsViewModel.GetLanguageResource("Local Folder Path");
                 text = SettingsViewModel.GetLanguageResource("Local folder path should not be from a network drive");
-                await MessageHelper.Instance.ShowInfo(txt_remote, text, null, MessageBoxButton.OK);
+                await MessageHelper.Instance.ShowInfo(title, text, null, MessageBoxButton.OK);
                 return;
             }
             // The dialog closes only after the three input checks pass. On a failed check it stays
@@ -289,19 +289,19 @@ namespace WpfpCloud.ViewModels
             }
 
             string remotepath = NewSync == null ? "" : NewSync.RemoteFolderPath;
-            int nums = remotepath.Count(x => x == '/');
+            int slashCount = remotepath.Count(x => x == '/');
             // A path with exactly one '/' is a top-level remote folder such as "/Photos". Only
             // then is the folder looked up under the root and created if it is missing. Deeper
             // paths such as "/a/b" go straight to AddSync.
-            if (nums == 1)
+            if (slashCount == 1)
             {
                 // "/" on its own also has one slash, but the root itself cannot be synced, so it
                 // is refused before any tree loading or folder creation.
                 if (remotepath.Equals("/"))
                 {
                     string err = SettingsViewModel.GetLanguageResource("Error");
-                    string tryagaintxt = SettingsViewModel.GetLanguageResource("not possible to sync your Root folder");
-                    MessageHelper.Instance.ShowError(err, tryagaintxt, null);
+                    string message = SettingsViewModel.GetLanguageResource("not possible to sync your Root folder");
+                    MessageHelper.Instance.ShowError(err, message, null);
                     return;
                 }
 
@@ -344,8 +344,8 @@ namespace WpfpCloud.ViewModels
                 } catch (Exception)
                 {
                     string err = "Folder cannot be created";
-                    string tryagaintxt = "Exception thrown while trying to create local directory " + NewSync.LocalFolderPath;
-                    MessageHelper.Instance.ShowError(err, tryagaintxt, null);
+                    string message = "Exception thrown while trying to create local directory " + NewSync.LocalFolderPath;
+                    MessageHelper.Instance.ShowError(err, message, null);
                     return;
                 }
             }
@@ -512,12 +512,12 @@ namespace WpfpCloud.ViewModels
         private void HandleOpentRemotePathPicker(object parameter)
         {
             LoadRemoteFolderTree();
-            var wnd2 = parameter as AddNewSyncWindow;
-            if (wnd2 != null)
+            var wnd = parameter as AddNewSyncWindow;
+            if (wnd != null)
             {
                 new RemotePickerWindow()
                 {
-                    Owner = wnd2,
+                    Owner = wnd,
                     DataContext = this,
                     WindowStartupLocation = WindowStartupLocation.CenterOwner
                 }.ShowDialog();
@@ -897,9 +897,9 @@ namespace WpfpCloud.ViewModels
         public void LoadRemoteFolderTree()
         {
             RemoteFolder.Clear();
-            Folder folder1 = new Folder("briviTec", "/", null, 0);
-            folder1.IsExpanded = true;
-            RemoteFolder.Add(folder1);
+            Folder root = new Folder("briviTec", "/", null, 0);
+            root.IsExpanded = true;
+            RemoteFolder.Add(root);
         }
 
         #endregion

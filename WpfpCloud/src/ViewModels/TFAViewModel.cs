@@ -387,16 +387,15 @@ namespace WpfpCloud.ViewModels
                 object[] data = (object[])parameter;
                 
                 bool stepOut = (bool)data[0];
-                var param = data[1];
-                string code = (param as TextBox).Text;
+                string code = (data[1] as TextBox).Text;
                 // A code passes only if it is exactly 6 characters and every one satisfies
                 // Char.IsNumber. For example, "123456" passes, while "12345a" and the empty string
                 // are rejected. Char.IsNumber also accepts numeric characters outside 0-9.
                 if (code.Any(x => !Char.IsNumber(x)) || code.Length != 6)
                 {
-                    string content = SettingsViewModel.GetLanguageResource("Incorrect security code");
-                    string heder = SettingsViewModel.GetLanguageResource("Check your security code and try again");
-                    MessageHelper.Instance.ShowError(content, heder);
+                    string heder = SettingsViewModel.GetLanguageResource("Incorrect security code");
+                    string content = SettingsViewModel.GetLanguageResource("Check your security code and try again");
+                    MessageHelper.Instance.ShowError(heder, content);
                     return;
                 }
 
@@ -431,15 +430,14 @@ namespace WpfpCloud.ViewModels
                 object[] data = (object[])parameter;
 
                 bool stepOut = (bool)data[0];
-                var param = data[1];
-                string code = (param as TextBox).Text;
+                string code = (data[1] as TextBox).Text;
                 // A recovery code must be exactly 8 characters, each a letter or digit. For
                 // example, "ab12cd34" passes and "ab12-d34" is rejected.
                 if (code.Any(x => !Char.IsLetterOrDigit(x)) || code.Length != 8)
                 {
-                    string content = SettingsViewModel.GetLanguageResource("Incorrect security code");
-                    string heder = SettingsViewModel.GetLanguageResource("Check your security code and try again");
-                    MessageHelper.Instance.ShowError(content, heder);
+                    string heder = SettingsViewModel.GetLanguageResource("Incorrect security code");
+                    string content = SettingsViewModel.GetLanguageResource("Check your security code and try again");
+                    MessageHelper.Instance.ShowError(heder, content);
                     return;
                 }
 

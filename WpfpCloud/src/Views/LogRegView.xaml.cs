@@ -20,7 +20,7 @@ namespace WpfpCloud.Views
         /// <summary>
         /// Holds the most recently constructed instance.
         /// </summary>
-        public static LogRegView lrv;
+        public static LogRegView current;
         private bool isUrlReady = false;
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace WpfpCloud.Views
         public LogRegView()
         {
             this.InitializeComponent();
-            lrv = this;
+            current = this;
 
             // WebView2 setup waits until the dispatcher is idle, after pending layout and
             // rendering have run.
@@ -131,7 +131,7 @@ namespace WpfpCloud.Views
                         WB.CoreWebView2.Settings.AreDefaultContextMenusEnabled = false;
                         WB.CoreWebView2.Settings.IsGeneralAutofillEnabled = false;
                     }
-                    catch (Exception evv)
+                    catch (Exception ex)
                     {
                         NotifyIconViewModel.log.Error("exception cought");
                     }
