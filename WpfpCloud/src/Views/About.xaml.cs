@@ -50,7 +50,6 @@ namespace WpfpCloud.Views
 
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ComboBox s = (ComboBox)sender;
             if (e.AddedItems != null && e.AddedItems.Count > 0)
             {
 

@@ -45,23 +45,23 @@ namespace WpfpCloud.Views
                 // With no selection the code falls back to en-US. The dictionary is matched by its
                 // Culture metadata.
                 var code = vm.SelectedLanguage != null ? vm.SelectedLanguage.Code : "en-US";
-                var tmp = BaseModel.Instance.ImportCatalog.ResourceDictionaryList.Where(d => d.Metadata.ContainsKey("Culture") && d.Metadata["Culture"].ToString().Equals(code)).FirstOrDefault();
-                if (tmp != null)
+                var selected = BaseModel.Instance.ImportCatalog.ResourceDictionaryList.Where(d => d.Metadata.ContainsKey("Culture") && d.Metadata["Culture"].ToString().Equals(code)).FirstOrDefault();
+                if (selected != null)
                 {
-                    var pcode = vm.PreviousLanguage != null ? vm.PreviousLanguage.Code : "en-US";
+                    var previousCode = vm.PreviousLanguage != null ? vm.PreviousLanguage.Code : "en-US";
                     var previous = BaseModel.Instance.ImportCatalog.ResourceDictionaryList
-                                       .Where(d => d.Metadata.ContainsKey("Culture") && d.Metadata["Culture"].ToString().Equals(pcode))
+                                       .Where(d => d.Metadata.ContainsKey("Culture") && d.Metadata["Culture"].ToString().Equals(previousCode))
                                        .FirstOrDefault();
                     if (previous != null)
                     {
                         // Resources are swapped only when both dictionaries exist and differ, so
                         // reselecting the current language changes nothing.
-                        if (previous != tmp)
+                        if (previous != selected)
                         {
                             // Removing the old dictionary keeps a single language dictionary
                             // merged at a time.
                             Application.Current.Resources.MergedDictionaries.Remove(previous.Value);
-                            Application.Current.Resources.MergedDictionaries.Add(tmp.Value);
+                            Application.Current.Resources.MergedDictionaries.Add(selected.Value);
                             var provider = new CultureInfo(code);
                             Thread.CurrentThread.CurrentCulture = provider;
                             Thread.CurrentThread.CurrentUICulture = provider;

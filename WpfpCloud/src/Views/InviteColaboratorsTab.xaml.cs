@@ -30,7 +30,7 @@ namespace WpfpCloud.Views
         private void NewSharePermissionsChanged(object sender, RoutedEventArgs e)
         {
 
-            var tempShare = new ShareDataModel()
+            var share = new ShareDataModel()
             {
                 ShareName = NotifyIconViewModel.AppVM.CryptoShareVM.NewShare.ShareName,
                 ShareId = NotifyIconViewModel.AppVM.CryptoShareVM.NewShare.ShareId,
@@ -41,19 +41,19 @@ namespace WpfpCloud.Views
             // Only MenuItem.Click reaches this handler, so Source is the clicked item.
             var selectedMenuItem = e.Source as MenuItem;
 
-            var isMenuManageEdit = selectedMenuItem.Name == "SetEdit" || selectedMenuItem.Name == "SetManage" ? true : false;
+            var allowEdit = selectedMenuItem.Name == "SetEdit" || selectedMenuItem.Name == "SetManage" ? true : false;
 
-            tempShare.CanCreate = isMenuManageEdit;
-            tempShare.CanDelete = isMenuManageEdit;
-            tempShare.CanEdit = isMenuManageEdit;
+            share.CanCreate = allowEdit;
+            share.CanDelete = allowEdit;
+            share.CanEdit = allowEdit;
 
-            tempShare.CanModify = isMenuManageEdit;
-            tempShare.CanManage = selectedMenuItem.Name == "SetManage" ? true : false;
+            share.CanModify = allowEdit;
+            share.CanManage = selectedMenuItem.Name == "SetManage" ? true : false;
 
             //Here we determin if it's a business share or not
-            tempShare.IsBussinesShare = selectedMenuItem.Name == "SetManage" ? true : false;
+            share.IsBussinesShare = selectedMenuItem.Name == "SetManage" ? true : false;
 
-            NotifyIconViewModel.AppVM.CryptoShareVM.NewShare = tempShare;
+            NotifyIconViewModel.AppVM.CryptoShareVM.NewShare = share;
 
             this.permissionSelector.UpdateLayout();
         }
@@ -64,12 +64,12 @@ namespace WpfpCloud.Views
         /// </summary>
         private void NewShare_Loaded(object sender, RoutedEventArgs e)
         {
-            var tempShare = NotifyIconViewModel.AppVM.CryptoShareVM.NewShare;
+            var share = NotifyIconViewModel.AppVM.CryptoShareVM.NewShare;
 
-            if (tempShare == null)
+            if (share == null)
                 return;
 
-            if (tempShare.CanManage)
+            if (share.CanManage)
             {
                 SetManage.IsChecked = true;
                 SetRead.IsChecked = false;
@@ -77,7 +77,7 @@ namespace WpfpCloud.Views
                 return;
             }
 
-            if (tempShare.CanCreate || tempShare.CanModify || tempShare.CanDelete || tempShare.CanEdit)
+            if (share.CanCreate || share.CanModify || share.CanDelete || share.CanEdit)
             {
                 SetEdit.IsChecked = true;
                 SetRead.IsChecked = false;

@@ -40,7 +40,7 @@ namespace WpfpCloud.Views
         public InviteWindow()
         {
             this.InitializeComponent();
-            this.Loaded += this.MainWindow_Loaded;
+            this.Loaded += this.InviteWindow_Loaded;
             current = this;
         }
 
@@ -48,7 +48,7 @@ namespace WpfpCloud.Views
         /// Initial order is share names descending. The view can be null if the
         /// CollectionViewSource has no source yet, and then no sort is applied.
         /// </summary>
-        private void MainWindow_Loaded(object sender, RoutedEventArgs e)
+        private void InviteWindow_Loaded(object sender, RoutedEventArgs e)
         {
             var view = (ListCollectionView)((CollectionViewSource)this.Resources["MyItemsViewSource"]).View;
             if (view != null)
@@ -71,16 +71,16 @@ namespace WpfpCloud.Views
             {
                 // Edit and Manage both grant create, delete, edit and modify; only Manage also
                 // sets CanManage. Read clears all five flags.
-                var allowManage = item.Name == "SetEdit" || item.Name == "SetManage";
+                var allowEdit = item.Name == "SetEdit" || item.Name == "SetManage";
 
                 if (CurrentShare != null)
                 {
                     // Kept to be put back when the server does not take the change.
                     var old = new[] { CurrentShare.CanCreate, CurrentShare.CanDelete, CurrentShare.CanEdit, CurrentShare.CanModify, CurrentShare.CanManage };
-                    CurrentShare.CanCreate = allowManage;
-                    CurrentShare.CanDelete = allowManage;
-                    CurrentShare.CanEdit = allowManage;
-                    CurrentShare.CanModify = allowManage;
+                    CurrentShare.CanCreate = allowEdit;
+                    CurrentShare.CanDelete = allowEdit;
+                    CurrentShare.CanEdit = allowEdit;
+                    CurrentShare.CanModify = allowEdit;
                     CurrentShare.CanManage = item.Name == "SetManage" ? true : false;
                     StringBuilder sb = new StringBuilder();
                     // The capacity and the size passed to ModifyShare are both 1024 characters;
@@ -233,12 +233,12 @@ namespace WpfpCloud.Views
 
             if (e.Source is MenuItem item)
             {
-                var allowManage = item.Name == "SetEdit" || item.Name == "SetManage";
+                var allowEdit = item.Name == "SetEdit" || item.Name == "SetManage";
 
-                share.CanCreate = allowManage;
-                share.CanDelete = allowManage;
-                share.CanEdit = allowManage;
-                share.CanModify = allowManage;
+                share.CanCreate = allowEdit;
+                share.CanDelete = allowEdit;
+                share.CanEdit = allowEdit;
+                share.CanModify = allowEdit;
                 share.CanManage = item.Name == "SetManage" ? true : false;
                 // Choosing Manage also marks the invitation as a business share.
                 share.IsBussinesShare = item.Name == "SetManage" ? true : false;

@@ -21,7 +21,7 @@ namespace WpfpCloud.Views
         public LinksTab()
         {
             this.InitializeComponent();
-            Loaded += MainWindow_Loaded;
+            Loaded += LinksTab_Loaded;
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace WpfpCloud.Views
         /// The tab's DataContext is set on Loaded, so bindings are empty until the control is first
         /// shown.
         /// </summary>
-        private void MainWindow_Loaded(object sender, RoutedEventArgs e)
+        private void LinksTab_Loaded(object sender, RoutedEventArgs e)
         {
             DataContext = NotifyIconViewModel.AppVM.SharesVM;
         }

@@ -32,10 +32,10 @@ public partial class ManageShareTab : UserControl
     public ManageShareTab()
     {
         InitializeComponent();
-        Loaded += MainWindow_Loaded;
+        Loaded += ManageShareTab_Loaded;
 
     }
-    private void MainWindow_Loaded(object sender, RoutedEventArgs e)
+    private void ManageShareTab_Loaded(object sender, RoutedEventArgs e)
     {
         // Set Sorting
         ListCollectionView view = (ListCollectionView)((CollectionViewSource)Resources["MyItemsViewSource"]).View;
@@ -70,10 +70,10 @@ public partial class ManageShareTab : UserControl
 
         column.SortDirection = direction;
 
-        ListCollectionView execVisSortDir = (ListCollectionView)CollectionViewSource.GetDefaultView(dataGrid.ItemsSource);
+        ListCollectionView view = (ListCollectionView)CollectionViewSource.GetDefaultView(dataGrid.ItemsSource);
         comparer = new MyShareNamesSorter(direction);
 
-        execVisSortDir.CustomSort = comparer;
+        view.CustomSort = comparer;
     }
 
 
@@ -85,7 +85,7 @@ public partial class ManageShareTab : UserControl
         ContextMenu menu = e.Source as ContextMenu;
 
         // Relies on the menu order: item 0 is view only, item 1 is edit, item 2 is manage.
-        MenuItem btnDeny = menu.Items[0] as MenuItem;
+        MenuItem btnRead = menu.Items[0] as MenuItem;
         MenuItem btnEdit = menu.Items[1] as MenuItem;
         MenuItem btnManage = menu.Items[2] as MenuItem;
 
@@ -99,19 +99,19 @@ public partial class ManageShareTab : UserControl
         // checked.
         if (CurrentShare.CanManage)
         {
-            btnDeny.IsChecked = false;
+            btnRead.IsChecked = false;
             btnEdit.IsChecked = false;
             btnManage.IsChecked = true;
         }
         else if (CurrentShare.CanCreate || CurrentShare.CanModify || CurrentShare.CanDelete || CurrentShare.CanEdit)
         {
-            btnDeny.IsChecked = false;
+            btnRead.IsChecked = false;
             btnEdit.IsChecked = true;
             btnManage.IsChecked = false;
         }
         else
         {
-            btnDeny.IsChecked = true;
+            btnRead.IsChecked = true;
             btnEdit.IsChecked = false;
             btnManage.IsChecked = false;
         }

@@ -245,9 +245,9 @@ namespace WpfpCloud.Views
         private void MySharesGrid_Sorting(object sender, DataGridSortingEventArgs e)
         {
             var sortableColumn = e.Column;
-            var sortableListView = sender as DataGrid;
+            var dataGrid = sender as DataGrid;
 
-            if (sortableColumn == null || sortableListView == null) return;
+            if (sortableColumn == null || dataGrid == null) return;
 
             IComparer comparer = null;
             // Marking the event handled stops the grid's built-in sort, so the column's direction
@@ -255,12 +255,12 @@ namespace WpfpCloud.Views
             e.Handled = true;
             // Ascending is 0 and Descending is 1. Descending flips to Ascending, while Ascending
             // or no direction yet gives Descending, so the first click sorts descending.
-            ListSortDirection newDir = (ListSortDirection)(sortableColumn.SortDirection == ListSortDirection.Descending ? 0 : 1);
+            ListSortDirection newDir = sortableColumn.SortDirection == ListSortDirection.Descending ? ListSortDirection.Ascending : ListSortDirection.Descending;
             sortableColumn.SortDirection = newDir;
 
             // The cast needs ItemsSource to give a ListCollectionView, as a list does, or it
             // throws InvalidCastException.
-            var view = (ListCollectionView)CollectionViewSource.GetDefaultView(sortableListView.ItemsSource);
+            var view = (ListCollectionView)CollectionViewSource.GetDefaultView(dataGrid.ItemsSource);
 
             // The same name comparer is used whichever column was clicked. Only the direction
             // changes.

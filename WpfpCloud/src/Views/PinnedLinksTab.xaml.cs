@@ -15,7 +15,7 @@ namespace WpfpCloud.Views {
     public partial class PinnedLinksTab : UserControl {
         public PinnedLinksTab() {
             InitializeComponent();
-            this.Loaded += new RoutedEventHandler(MainWindow_Loaded);
+            this.Loaded += new RoutedEventHandler(PinnedLinksTab_Loaded);
         }
         /// <summary>
         /// Runs for each Name cell as it loads, giving that cell its own double-click binding; a
@@ -42,7 +42,7 @@ namespace WpfpCloud.Views {
         /// DataContext is set on Loaded rather than in the constructor, so bindings see SharesVM
         /// only once the tab is loaded.
         /// </summary>
-        void MainWindow_Loaded(object sender, RoutedEventArgs e) {
+        void PinnedLinksTab_Loaded(object sender, RoutedEventArgs e) {
             this.DataContext = NotifyIconViewModel.AppVM.SharesVM;
         }
 

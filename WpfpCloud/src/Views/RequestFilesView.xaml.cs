@@ -22,7 +22,7 @@ namespace WpfpCloud.Views
          {
             InitializeComponent();
 
-            Loaded += MainWindow_Loaded;
+            Loaded += RequestFilesView_Loaded;
          }
 
         
@@ -68,7 +68,7 @@ namespace WpfpCloud.Views
             };
         }
 
-        private void MainWindow_Loaded(object sender, RoutedEventArgs e)
+        private void RequestFilesView_Loaded(object sender, RoutedEventArgs e)
         {
             // The view model is attached on Loaded, not in the constructor, so bindings resolve
             // only once the control is in the tree and read the SharesVM current at that moment.
